@@ -144,7 +144,7 @@ public class TitleManager : MonoBehaviour
     void Start()
     {
         // Connect is called every time this scene starts, not only when the app launches.
-        Tenjin instance = Tenjin.getInstance("YOUR_TENJIN_API_KEY");  // Enter your API Key here
+        BaseTenjin instance = Tenjin.getInstance("YOUR_TENJIN_API_KEY");  // Enter your API Key here
         instance.Connect();                  // Attempt a connection to Tenjin
 
         Debug.Log("TitleManager Start");

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BalanceObject : MonoBehaviour
+{
+	public enum STATUS { STOP, MOVE, OUT }
+	public STATUS status;
+}

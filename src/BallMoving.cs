@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BallMoving : MonoBehaviour
+{
+	public void Delete() { Destroy(gameObject); }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BombMoving : MonoBehaviour
+{
+	public void Delete() { Destroy(gameObject); }
+}

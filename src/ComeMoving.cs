@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ComeMoving : MonoBehaviour
+{
+	public void Delete() { Destroy(gameObject); }
+}

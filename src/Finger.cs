@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Finger : MonoBehaviour
+{
+	public bool isHaving;
+}

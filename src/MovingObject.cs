@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MovingObject : MonoBehaviour
+{
+	public int item_id;
+}

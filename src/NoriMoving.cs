@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NoriMoving : MonoBehaviour
+{
+	public void Delete() { Destroy(gameObject); }
+}

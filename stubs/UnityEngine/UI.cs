@@ -1,0 +1,102 @@
+// Stand-in for UnityEngine.UI (Image, Text, Button) and UnityEngine.EventSystems (EventTrigger with
+// PointerEventData, fed by the host's press, move and release), and RectTransformUtility.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>The screen point in the rectangle's local space; a screen-space canvas, so one canvas unit a pixel.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            Vector3 world = new Vector3(screenPoint.x - Screen.width / 2f, screenPoint.y - Screen.height / 2f, 0);
+            localPoint = rect.InverseTransformPoint(world);
+            return true;
+        }
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public class UnityEvent<T>
+    {
+        readonly List<Action<T>> listeners = new List<Action<T>>();
+        public void AddListener(Action<T> call) => listeners.Add(call);
+        public void RemoveAllListeners() => listeners.Clear();
+        public void Invoke(T arg) { foreach (var l in listeners.ToArray()) l(arg); }
+    }
+    public class UnityEvent
+    {
+        readonly List<Action> listeners = new List<Action>();
+        public void AddListener(Action call) => listeners.Add(call);
+        public void RemoveAllListeners() => listeners.Clear();
+        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public bool preserveAspect;
+        public float fillAmount = 1;
+        public void SetNativeSize() { }
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public Font font;
+        public FontStyle fontStyle;
+        public int fontSize = 14;
+    }
+
+    public class Button : Behaviour
+    {
+        public bool interactable = true;
+        public Button.ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public class ButtonClickedEvent : UnityEvent { }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
+
+    public class BaseEventData { }
+
+    public class PointerEventData : BaseEventData
+    {
+        public Vector2 position;
+        public Vector2 pressPosition;
+        public Vector2 delta;
+    }
+
+    public class EventTrigger : MonoBehaviour
+    {
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+        public List<Entry> triggers = new List<Entry>();
+
+        /// <summary>Sends the event to the entries of that type; called by the host's press, move and release.</summary>
+        public void Raise(EventTriggerType type, PointerEventData data)
+        {
+            foreach (var e in triggers.ToArray()) if (e.eventID == type) e.callback.Invoke(data);
+        }
+    }
+}
