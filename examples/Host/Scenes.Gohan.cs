@@ -1,4 +1,4 @@
-// The host's rice stages, GohanStage01 to GohanStage05.
+// The host's rice stages GohanStage01 and GohanStage02, and the Sequences animation.
 using UnityEngine;
 
 public static partial class Scenes
@@ -7,9 +7,5 @@ public static partial class Scenes
 
     static void GohanStage02() => Behaviour<GameManager_G02>("GameManager");
 
-    static void GohanStage03() => Behaviour<GameManager_G01>("GameManager");
-
-    static void GohanStage04() => Behaviour<GameManager_G04>("GameManager");
-
-    static void GohanStage05() => Behaviour<GameManager_G03>("GameManager");
+    static void Sequences() => Behaviour<global::Sequences>("Sequences");
 }

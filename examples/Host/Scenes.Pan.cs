@@ -1,4 +1,4 @@
-// The host's bread stages, PanStage01 to PanStage05.
+// The host's bread stages PanStage01 to PanStage03.
 using UnityEngine;
 
 public static partial class Scenes
@@ -8,8 +8,4 @@ public static partial class Scenes
     static void PanStage02() => Behaviour<GameManager_P05>("GameManager");
 
     static void PanStage03() => Behaviour<GameManager_P03>("GameManager");
-
-    static void PanStage04() => Behaviour<GameManager_P01>("GameManager");
-
-    static void PanStage05() => Behaviour<GameManager_P04>("GameManager");
 }

@@ -22,6 +22,7 @@ public sealed class Play : IDisposable
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
         Environment.SetEnvironmentVariable("AD_VIDEO_RESULT", null);
         UnityEngine.Application.systemLanguage = UnityEngine.SystemLanguage.Japanese;
+        UnityEngine.Random.InitState(1);
         ResetStatics();
         Console.SetOut(output);
         Host.Boot();
