@@ -88,7 +88,8 @@ public static class Host
                 .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
             if (m == null || m.DeclaringType.Assembly == typeof(MonoBehaviour).Assembly) continue;
             object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-            m.Invoke(b, args);
+            try { m.Invoke(b, args); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return;
         }
         Console.WriteLine("[error] no active button answers " + method);

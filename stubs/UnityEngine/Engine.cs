@@ -65,7 +65,7 @@ namespace UnityEngine
             if (m == null) return;
             object r;
             try { r = m.Invoke(b, m.GetParameters().Length == 0 ? null : args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return; }
             if (r is IEnumerator routine && b is MonoBehaviour mb) StartCoroutine(mb, routine);
         }
 
@@ -144,7 +144,10 @@ namespace UnityEngine
             {
                 if (c.owner.destroyed) { c.done = true; return; }
                 IEnumerator top = c.stack.Peek();
-                if (!top.MoveNext())
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); c.done = true; return; }
+                if (!more)
                 {
                     c.stack.Pop();
                     if (c.stack.Count == 0) { c.done = true; return; }
@@ -154,6 +157,7 @@ namespace UnityEngine
                 if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
                 if (y is WaitForSeconds w) w.due = Time.time + w.seconds;
                 c.waiting = y;
+                c.waitFrom = Time.frameCount;
                 return;
             }
         }
@@ -168,6 +172,7 @@ namespace UnityEngine
                     WaitForEndOfFrame _ => endOfFrame,
                     _ when endOfFrame => false,
                     WaitForSeconds w => w.due <= Time.time + 1e-5f,
+                    _ when c.waitFrom == Time.frameCount => false,
                     WaitUntil u => u.predicate(),
                     Coroutine other => other.done,
                     _ => true,

@@ -123,7 +123,7 @@ namespace UnityEngine
                 MethodInfo m = Engine.FindMethod(b.GetType(), methodName);
                 if (m == null) continue;
                 found = true;
-                m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { value });
+                Engine.Call(b, methodName, value);
             }
             if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
@@ -170,6 +170,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal MonoBehaviour owner;
         internal object waiting;
+        internal int waitFrom;
         internal bool done;
     }
 

@@ -125,6 +125,8 @@ namespace UnityEngine
         public static void Log(object message) => Output("[log] " + message);
         public static void LogWarning(object message) => Output("[warning] " + message);
         public static void LogError(object message) => Output("[error] " + message);
+        /// <summary>As in Unity, a script's exception is logged and the frame goes on.</summary>
+        public static void LogException(Exception e) => Output("[exception] " + e);
     }
 
     public static class Resources
