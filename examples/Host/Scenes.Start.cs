@@ -6,7 +6,8 @@ public static partial class Scenes
     static void Opening()
     {
         var opening = Behaviour<OpeningManager>("OpeningManager");
-        opening.OpeningImg.AddComponent<FadeController>();
+        Fill(opening.OpeningImg.AddComponent<FadeController>());
+        opening.OpeningImg.GetComponent<UnityEngine.UI.Image>().sprite = new Sprite { name = "Opening01" };
     }
 
     static void Title() => Behaviour<TitleManager>("TitleManager");
