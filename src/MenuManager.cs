@@ -523,8 +523,8 @@ public class MenuManager : MonoBehaviour
 
         ADManage.Instance.ShowADVideo(status =>
         {
-            HandleShowResult(status);
             isRewardPlaying = true;
+            HandleShowResult(status);
         });
 
         if (!ADManage.Instance.GetVideoFlag())
