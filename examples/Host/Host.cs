@@ -31,7 +31,14 @@ public static class Host
         var ads = Scenes.Behaviour<AdMobManager>("AdMobManager");
         ads.tag = "AdMob";
         UnityEngine.Object.DontDestroyOnLoad(ads);
-        UnityEngine.SceneManagement.SceneManager.LoadScene("OpeningScene");
+        Load("OpeningScene");
+    }
+
+    /// <summary>Loads the scene at the end of this frame, then runs the next, where its objects start.</summary>
+    static void Load(string scene)
+    {
+        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+        Engine.Step(Frame);
         Engine.Step(Frame);
     }
 
@@ -68,7 +75,7 @@ public static class Host
                     Input.SetKey(key, false); Engine.Step(Frame);
                     break;
                 case "lang": Application.systemLanguage = Enum.Parse<SystemLanguage>(w[1], true); break;
-                case "load": UnityEngine.SceneManagement.SceneManager.LoadScene(w[1]); Engine.Step(Frame); break;
+                case "load": Load(w[1]); break;
                 case "show": Show(w[1]); break;
                 default: Console.WriteLine("[error] unknown command: " + line); break;
             }

@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float due)> doomed = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        static float fixedLeft;
+        static double fixedLeft;
         /// <summary>Every tween, physics or other part that runs each frame after Update.</summary>
         public static event Action<float> AfterUpdate;
         /// <summary>The 2D physics step, run after FixedUpdate every 0.02 s.</summary>
@@ -98,14 +98,14 @@ namespace UnityEngine
             Input.BeginFrame();
             foreach (var b in Running().Where(b => !b.started)) { b.started = true; Call(b, "Start"); }
             Time.deltaTime = Time.fixedDeltaTime;
-            for (fixedLeft += dt; fixedLeft >= Time.fixedDeltaTime - 1e-5f; fixedLeft -= Time.fixedDeltaTime)
+            for (fixedLeft += dt; fixedLeft >= Time.fixedDeltaTime - 1e-4; fixedLeft -= Time.fixedDeltaTime)
             {
                 foreach (var b in Running().Where(b => b.started)) Call(b, "FixedUpdate");
                 PhysicsStep?.Invoke(Time.fixedDeltaTime);
-                Time.fixedTime += Time.fixedDeltaTime;
+                Time.fixedClock += Time.fixedDeltaTime;
             }
             Time.deltaTime = dt;
-            Time.time += dt;
+            Time.clock += dt;
             foreach (var b in Running().Where(b => b.started)) Call(b, "Update");
             RunInvokes();
             RunCoroutines(false);
@@ -117,7 +117,7 @@ namespace UnityEngine
 
         static void RunInvokes()
         {
-            foreach (var i in invokes.Where(i => i.due <= Time.time + 1e-5f).OrderBy(i => i.due).ToList())
+            foreach (var i in invokes.Where(i => i.due <= Time.time + 1e-4f).OrderBy(i => i.due).ToList())
             {
                 if (!invokes.Contains(i)) continue;
                 if (i.repeat > 0) i.due += i.repeat; else invokes.Remove(i);
@@ -171,7 +171,7 @@ namespace UnityEngine
                 {
                     WaitForEndOfFrame _ => endOfFrame,
                     _ when endOfFrame => false,
-                    WaitForSeconds w => w.due <= Time.time + 1e-5f,
+                    WaitForSeconds w => w.due <= Time.time + 1e-4f,
                     _ when c.waitFrom == Time.frameCount => false,
                     WaitUntil u => u.predicate(),
                     Coroutine other => other.done,
@@ -190,7 +190,7 @@ namespace UnityEngine
 
         static void EndFrame()
         {
-            foreach (var d in doomed.Where(d => d.due <= Time.time + 1e-5f).ToList())
+            foreach (var d in doomed.Where(d => d.due <= Time.time + 1e-4f).ToList())
             {
                 doomed.Remove(d);
                 DestroyNow(d.obj);

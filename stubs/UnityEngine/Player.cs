@@ -11,13 +11,15 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time { get; internal set; }
+        // Kept in double so that a long run of 1/60 s frames adds up to whole seconds.
+        internal static double clock, fixedClock;
+        public static float time => (float)clock;
+        public static float fixedTime => (float)fixedClock;
         public static float deltaTime { get; internal set; }
-        public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        internal static void Reset() { time = 0; deltaTime = 0; fixedTime = 0; frameCount = 0; }
+        internal static void Reset() { clock = 0; deltaTime = 0; fixedClock = 0; frameCount = 0; }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, LeftArrow = 276, RightArrow = 275, UpArrow = 273, DownArrow = 274 }

@@ -169,9 +169,9 @@ public class GohanStageTests
     public void SequencesRisesTurnsFlattensAndDriftsRightInFourLoops()
     {
         using var play = new Play();
-        play.Do("load SequencesScene");
+        play.Do("load SequencesScene"); // its Start ran in the last of these frames: 1/60 s played
         Transform target = GameObject.Find("target").transform;
-        Assert.Contains("position=(1.00, 2.00, 0.00)", play.Do("wait 1", "show target"));
+        Assert.Contains("position=(1.00, 2.00, 0.00)", play.Do("wait 0.98", "show target"));
         Assert.Equal(135f, target.eulerAngles.y, 1);
         Assert.Contains("position=(2.00, 2.00, 0.00)", play.Do("wait 1", "show target"));
         Assert.Equal(0.2f, target.localScale.y, 3);

@@ -32,9 +32,9 @@ public class StartScreensTests
     public void LaterStartSkipsOpeningButTitleCanReplayIt()
     {
         using var play = new Play(("LaunchApp", 1));
-        var start = play.Do("wait 0.1");
-        Assert.Contains("[scene] TitleScene", start);
-        Assert.DoesNotContain("SE_OPENING01", start);
+        play.Do("wait 0.1");
+        Assert.Contains("[scene] TitleScene", play.Output);
+        Assert.DoesNotContain("SE_OPENING01", play.Output);
         var replay = play.Do("click Select_Opening", "wait 2", "show Op01_1");
         Assert.Contains("[se] SE_OPENING01", replay);
         Assert.Contains("[show] Op01_1: active", replay);
