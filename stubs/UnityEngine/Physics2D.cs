@@ -28,6 +28,7 @@ namespace UnityEngine
     {
         internal Body body;
         internal Vector2 written;
+        internal float writtenAngle;
         Vector2 pendingVelocity;
         public float gravityScale = 1f;
         public bool isKinematic;
@@ -91,6 +92,7 @@ namespace UnityEngine
         static World world;
         static readonly Dictionary<GameObject, Body> bodies = new Dictionary<GameObject, Body>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        static readonly List<(Collider2D, Collider2D)> ended = new List<(Collider2D, Collider2D)>();
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         public static bool queriesStartInColliders = true;
 
@@ -99,6 +101,7 @@ namespace UnityEngine
             world = new World(new AVector2(0, 0));
             bodies.Clear();
             touching.Clear();
+            ended.Clear();
             Engine.PhysicsStep = Step;
         }
 
@@ -120,6 +123,7 @@ namespace UnityEngine
                 b.BodyType = rb.isKinematic ? BodyType.Kinematic : BodyType.Dynamic;
                 rb.velocity = rb.velocity;
                 rb.written = go.transform.position;
+                rb.writtenAngle = go.transform.eulerAngles.z;
             }
             return b;
         }
@@ -146,7 +150,7 @@ namespace UnityEngine
                 if (b.BodyType != type) b.BodyType = type;
                 b.FixedRotation = rb != null && (rb.constraints & RigidbodyConstraints2D.FreezeRotation) != 0;
                 Vector3 p = go.transform.position;
-                if (rb == null || (Vector2)p != rb.written)
+                if (rb == null || (Vector2)p != rb.written || go.transform.eulerAngles.z != rb.writtenAngle)
                     b.SetTransform(new AVector2(p.x, p.y), go.transform.eulerAngles.z * Mathf.Deg2Rad);
                 foreach (var c in go.components.OfType<Collider2D>())
                 {
@@ -155,6 +159,9 @@ namespace UnityEngine
                     string key = on ? $"{c.isTrigger}|{s}|{c.offset}|{(c as BoxCollider2D)?.size}|{(c as CircleCollider2D)?.radius}" : null;
                     if (key == c.shapeKey) continue;
                     if (c.fixture != null) b.Remove(c.fixture);
+                    // A collider made anew (isTrigger, size, enabled changed) ends its trigger contacts, as in Unity.
+                    ended.AddRange(touching.Where(p => p.Item1 == c || p.Item2 == c));
+                    touching.RemoveWhere(p => p.Item1 == c || p.Item2 == c);
                     c.fixture = null;
                     c.shapeKey = key;
                     if (!on) continue;
@@ -185,14 +192,16 @@ namespace UnityEngine
                 if (frozen.TryGetValue(b, out AVector2 before))
                 {
                     AVector2 pos = b.Position, v = b.LinearVelocity;
-                    if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) { pos.X = before.X; v.X = 0; }
-                    if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) { pos.Y = before.Y; v.Y = 0; }
+                    // As Unity's, a frozen axis loses its velocity, but contacts still push the body out of a collider.
+                    if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) { pos.X -= v.X * dt; v.X = 0; }
+                    if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) { pos.Y -= v.Y * dt; v.Y = 0; }
                     if (pos != b.Position) { b.SetTransform(pos, b.Rotation); b.LinearVelocity = v; }
                 }
                 Transform t = pair.Key.transform;
                 t.position = new Vector3(b.Position.X, b.Position.Y, t.position.z);
                 if (!b.FixedRotation) { Vector3 e = t.eulerAngles; t.eulerAngles = new Vector3(e.x, e.y, b.Rotation * Mathf.Rad2Deg); }
                 rb.written = t.position;
+                rb.writtenAngle = t.eulerAngles.z;
             }
             Triggers(colliders);
         }
@@ -218,6 +227,10 @@ namespace UnityEngine
                 }
             var before = touching;
             touching = now;
+            var gone = ended.ToList();
+            ended.Clear();
+            foreach (var (a, b) in gone)
+                if (!a.destroyed && !b.destroyed) Send(a, b, "OnTriggerExit2D");
             foreach (var (a, b) in now) Send(a, b, before.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             foreach (var (a, b) in before.Where(p => !now.Contains(p)))
                 if (!a.destroyed && !b.destroyed) Send(a, b, "OnTriggerExit2D");

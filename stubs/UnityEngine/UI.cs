@@ -10,10 +10,11 @@ namespace UnityEngine
 
     public static class RectTransformUtility
     {
-        /// <summary>The screen point in the rectangle's local space; a screen-space canvas, so one canvas unit a pixel.</summary>
+        /// <summary>The screen point in the rectangle's local space; without a camera a screen-space canvas, so one canvas
+        /// unit a pixel; with one, the point the camera sees there (a camera or world-space canvas).</summary>
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
-            Vector3 world = new Vector3(screenPoint.x - Screen.width / 2f, screenPoint.y - Screen.height / 2f, 0);
+            Vector3 world = cam != null ? cam.ScreenToWorldPoint(screenPoint) : new Vector3(screenPoint.x - Screen.width / 2f, screenPoint.y - Screen.height / 2f, 0);
             localPoint = rect.InverseTransformPoint(world);
             return true;
         }
