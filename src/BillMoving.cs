@@ -11,7 +11,7 @@ public class BillMoving : MonoBehaviour
 	private const float END_X = -5f;      // 画面左の外に出たら消す
 	private const float MOVE_SPEED = 2f;  // たらこの走る速さ
 
-	void Start()
+	void Awake()
 	{
 		transform.position = new Vector3(START_X, transform.position.y, 0f);
 	}
