@@ -116,9 +116,10 @@ namespace UnityEngine
             var rb = go.GetComponent<Rigidbody2D>();
             if (rb != null)
             {
+                Vector2 v = rb.velocity;
                 rb.body = b;
                 b.BodyType = rb.isKinematic ? BodyType.Kinematic : BodyType.Dynamic;
-                rb.velocity = rb.velocity;
+                rb.velocity = v;
                 rb.written = go.transform.position;
             }
             return b;
