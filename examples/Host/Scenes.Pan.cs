@@ -30,6 +30,7 @@ public static partial class Scenes
         PanBlock("Field", 0, -2.5f, 6, 0.4f);
         PanBlock("Wall", -2.7f, 0, 0.2f, 8);
         PanBlock("Wall", 2.7f, 0, 0.2f, 8);
+        gm.FrancePan.SetActive(false);
         gm.Spoon.tag = "Spoon";
         gm.Spoon.transform.position = new Vector3(1.2f, -1.2f, 0);
         gm.Spoon.AddComponent<BoxCollider2D>().size = new Vector2(1.6f, 0.1f);
