@@ -1,48 +1,8 @@
-using UnityEngine;
-using DG.Tweening;
-
 // 海苔：落下タイプの道筋で画面の上からパンチの届く所を通り、画面の下へ落ちて消える
-public class NoriMoving : MonoBehaviour {
+public class NoriMoving : FallMoving {
 
-	bool isChallengeMode;
-	bool isFast;
-	int fallType;
-	Tweener tween;
-
-	// Use this for initialization
-	void Start () {
-		// 左から(0～2)か右から(3～5)か
-		float x = fallType < 3 ? -2.5f + fallType * 0.7f : 1.1f + (fallType - 3) * 0.7f;
-		Vector3 start = new Vector3(x, 6f, 0f);
-		// パンチの届く所
-		Vector3 reach = new Vector3(0f, -2.5f, 0f);
-		// そのまま画面の外へ
-		Vector3 end = reach + (reach - start) * 0.5f;
-
-		float speed = 3f;
-		if (isChallengeMode) speed *= 1.5f;
-		if (isFast) speed *= 1.5f;
-
-		transform.localPosition = start;
-		Vector3[] path = new[] { reach, end };
-		tween = transform.DOLocalPath(path, (end - start).magnitude / speed, PathType.Linear).SetEase(Ease.Linear).OnComplete(Delete);
-	}
-
-	public void setChallengeMode(bool challenge) {
-		isChallengeMode = challenge;
-	}
-
-	// 後半は速く落ちる
-	public void setFast(bool fast) {
-		isFast = fast;
-	}
-
-	public void setFallType(int type) {
-		fallType = type;
-	}
-
-	public void Delete() {
-		tween.Kill();
-		Destroy(gameObject);
+	// 左から(0～2)か右から(3～5)か
+	protected override float StartX () {
+		return fallType < 3 ? -2.5f + fallType * 0.7f : 1.1f + (fallType - 3) * 0.7f;
 	}
 }
