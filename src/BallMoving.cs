@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /*
- * 投げられた禁（卵・リンゴ）。setFallTypeでプレイヤーのいる所へ放物線で投げる。
+ * 投げられた玉（卵・リンゴ）。setFallTypeでプレイヤーのいる所へ放物線で投げる。
  * 1:通常 2:チャレンジ（速い）。画面の下に落ちたら消える。
  */
 public class BallMoving : MonoBehaviour
