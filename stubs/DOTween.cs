@@ -11,7 +11,7 @@ namespace DG.Tweening
     public enum PathType { Linear, CatmullRom, CubicBezier }
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Unset, Linear, OutQuad }
 
     public abstract class Tween
     {
@@ -20,7 +20,6 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal bool relative, started, killed;
-        internal bool nested;
         internal Action onComplete;
         public float Duration(bool includeLoops = true) => includeLoops && loops > 1 ? duration * loops : duration;
         public void Kill() => killed = true;
@@ -28,11 +27,6 @@ namespace DG.Tweening
         internal static float Eased(Ease e, float t) => e switch
         {
             Ease.Linear => t,
-            Ease.InSine => 1 - MathF.Cos(t * MathF.PI / 2),
-            Ease.OutSine => MathF.Sin(t * MathF.PI / 2),
-            Ease.InOutSine => -(MathF.Cos(MathF.PI * t) - 1) / 2,
-            Ease.InQuad => t * t,
-            Ease.InOutQuad => t < 0.5f ? 2 * t * t : 1 - MathF.Pow(-2 * t + 2, 2) / 2,
             _ => 1 - (1 - t) * (1 - t),
         };
 
@@ -76,7 +70,7 @@ namespace DG.Tweening
         public Sequence Append(Tween t) { Adopt(t); lastStart = duration; items.Add((duration, t)); duration += t.Duration(); return this; }
         public Sequence Join(Tween t) { Adopt(t); items.Add((lastStart, t)); duration = Math.Max(duration, lastStart + t.Duration()); return this; }
         public Sequence Insert(float atPosition, Tween t) { Adopt(t); items.Add((atPosition, t)); duration = Math.Max(duration, atPosition + t.Duration()); return this; }
-        static void Adopt(Tween t) { t.nested = true; DOTween.running.Remove(t); }
+        static void Adopt(Tween t) => DOTween.running.Remove(t);
         internal override void Goto(float t)
         {
             foreach (var (at, tween) in items.OrderBy(i => i.at))
@@ -120,8 +114,6 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetRelative<T>(this T t) where T : Tween { t.relative = true; return t; }
-        public static T SetRelative<T>(this T t, bool isRelative) where T : Tween { t.relative = isRelative; return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween => SetLoops(t, loops, LoopType.Restart);
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
         public static T OnComplete<T>(this T t, Action action) where T : Tween { t.onComplete = action; return t; }
     }
@@ -131,9 +123,7 @@ namespace DG.Tweening
         static Tweener Float(float duration, Func<float> get, Action<float> set, float end)
         {
             float from = 0, to = end;
-            Tweener tw = null;
-            tw = DOTween.Play(duration, relative => { from = get(); to = relative ? from + end : end; }, k => set(from + (to - from) * k));
-            return tw;
+            return DOTween.Play(duration, relative => { from = get(); to = relative ? from + end : end; }, k => set(from + (to - from) * k));
         }
         public static Tweener DOMoveX(this Transform t, float endValue, float duration) =>
             Float(duration, () => t.position.x, x => t.position = new Vector3(x, t.position.y, t.position.z), endValue);

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        internal class Invocation { public MonoBehaviour target; public string method; public float due; public float repeat; }
+        internal class Invocation { public MonoBehaviour target; public string method; public float due; }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
@@ -120,8 +120,8 @@ namespace UnityEngine
             foreach (var i in invokes.Where(i => i.due <= Time.time + 1e-4f).OrderBy(i => i.due).ToList())
             {
                 if (!invokes.Contains(i)) continue;
-                if (i.repeat > 0) i.due += i.repeat; else invokes.Remove(i);
-                if (i.target.destroyed || !i.target.gameObject.activeInHierarchy && i.repeat > 0) continue;
+                invokes.Remove(i);
+                if (i.target.destroyed) continue;
                 MethodInfo m = FindMethod(i.target.GetType(), i.method);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
                 else Call(i.target, i.method);

@@ -12,11 +12,9 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name ?? "sprite", texture = texture, rect = rect };
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(1, 1, 0));
     }
 
     public class Font : Object { }
-    public class Material : Object { }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
@@ -45,11 +43,6 @@ namespace UnityEngine
             int i = ((height - 1 - y) * width + x) * 4;
             rgba[i] = c32.r; rgba[i + 1] = c32.g; rgba[i + 2] = c32.b; rgba[i + 3] = c32.a;
         }
-        public Color GetPixel(int x, int y)
-        {
-            int i = ((height - 1 - y) * width + x) * 4;
-            return new Color32(rgba[i], rgba[i + 1], rgba[i + 2], rgba[i + 3]);
-        }
         public void Apply() { }
         public byte[] EncodeToPNG()
         {
@@ -67,7 +60,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public int sortingOrder;
         public Bounds bounds => new Bounds(transform.position, Vector3.Scale(transform.lossyScale, new Vector3(1, 1, 0)));
     }
@@ -76,7 +68,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class AudioClip : Object { }
@@ -86,8 +77,6 @@ namespace UnityEngine
         /// <summary>Set by the host: where the sounds are told.</summary>
         public static Action<string> Output = Console.WriteLine;
         public AudioClip clip;
-        public bool loop;
-        public float volume = 1;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; Output("[bgm] play " + clip?.name); }
         public void Stop() { isPlaying = false; Output("[bgm] stop " + clip?.name); }

@@ -14,8 +14,6 @@ namespace UnityEngine
 {
     [System.Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
 
     public struct LayerMask
     {
@@ -33,21 +31,10 @@ namespace UnityEngine
         public float gravityScale = 1f;
         public bool isKinematic;
         public RigidbodyConstraints2D constraints;
-        public bool simulated = true;
-        public RigidbodyType2D bodyType { get => isKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; set => isKinematic = value != RigidbodyType2D.Dynamic; }
         public Vector2 velocity
         {
             get => body == null ? pendingVelocity : new Vector2(body.LinearVelocity.X, body.LinearVelocity.Y);
             set { pendingVelocity = value; if (body != null) body.LinearVelocity = new AVector2(value.x, value.y); }
-        }
-        public float angularVelocity { get => body?.AngularVelocity ?? 0; set { if (body != null) body.AngularVelocity = value; } }
-        public Vector2 position => transform.position;
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-        public void AddForce(Vector2 force, ForceMode2D mode)
-        {
-            Body b = Physics2D.BodyOf(gameObject);
-            if (mode == ForceMode2D.Impulse) b.ApplyLinearImpulse(new AVector2(force.x, force.y));
-            else b.ApplyForce(new AVector2(force.x, force.y));
         }
         internal override void OnCloned() { body = null; }
     }
@@ -61,7 +48,6 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
         internal virtual Shape MakeShape(Vector3 scale) => null;
         internal override void OnCloned() { fixture = null; shapeKey = null; }
-        public Bounds bounds => new Bounds(transform.position, Vector3.one);
     }
 
     public class BoxCollider2D : Collider2D
@@ -80,10 +66,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-        public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -94,7 +76,6 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         static readonly List<(Collider2D, Collider2D)> ended = new List<(Collider2D, Collider2D)>();
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
-        public static bool queriesStartInColliders = true;
 
         internal static void Reset()
         {
@@ -133,7 +114,7 @@ namespace UnityEngine
         static List<Collider2D> Sync()
         {
             var colliders = Colliders();
-            var rigidbodies = Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(r => r != null && r.simulated).ToList();
+            var rigidbodies = Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(r => r != null).ToList();
             var wanted = new HashSet<GameObject>(colliders.Select(c => c.gameObject).Concat(rigidbodies.Select(r => r.gameObject)));
             foreach (var gone in bodies.Keys.Where(g => !wanted.Contains(g)).ToList())
             {
@@ -247,37 +228,32 @@ namespace UnityEngine
             }
         }
 
-        static IEnumerable<Collider2D> Hits(IEnumerable<Collider2D> colliders, int layerMask) =>
-            colliders.Where(c => ((1 << c.gameObject.layer) & layerMask) != 0);
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => Linecast(start, end, -1);
+        /// <summary>The nearest collider of the mask's layers on the line; as in Unity, one holding the start counts.</summary>
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
         {
             Sync();
             var best = new RaycastHit2D();
             float bestFraction = float.MaxValue;
             var input = new RayCastInput { Point1 = new AVector2(start.x, start.y), Point2 = new AVector2(end.x, end.y), MaxFraction = 1 };
-            foreach (var c in Hits(Colliders(), layerMask).Where(c => c.fixture != null))
+            foreach (var c in Colliders().Where(c => c.fixture != null && ((1 << c.gameObject.layer) & layerMask) != 0))
             {
                 float fraction;
                 AVector2 p1 = input.Point1;
-                if (queriesStartInColliders && c.fixture.TestPoint(ref p1)) fraction = 0;
+                if (c.fixture.TestPoint(ref p1)) fraction = 0;
                 else if (c.fixture.RayCast(out RayCastOutput output, ref input, 0)) fraction = output.Fraction;
                 else continue;
                 if (fraction >= bestFraction) continue;
                 bestFraction = fraction;
-                Vector2 point = start + (end - start) * fraction;
-                best = new RaycastHit2D { collider = c, point = point, fraction = fraction, distance = (point - start).magnitude };
+                best = new RaycastHit2D { collider = c };
             }
             return best;
         }
 
-        public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, -1);
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
+        public static Collider2D OverlapPoint(Vector2 point)
         {
             Sync();
             var p = new AVector2(point.x, point.y);
-            return Hits(Colliders(), layerMask).FirstOrDefault(c => c.fixture != null && c.fixture.TestPoint(ref p));
+            return Colliders().FirstOrDefault(c => c.fixture != null && c.fixture.TestPoint(ref p));
         }
     }
 }

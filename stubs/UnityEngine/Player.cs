@@ -18,7 +18,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
         internal static void Reset() { clock = 0; deltaTime = 0; fixedClock = 0; frameCount = 0; }
     }
 
@@ -30,26 +29,22 @@ namespace UnityEngine
         static bool held, heldBefore;
         static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
         static bool down, up;
-        static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        static HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; set; }
         /// <summary>The host presses or lets go of the pointer (button 0); the change shows from the next frame.</summary>
         public static void SetPointer(bool pressed, Vector3 position) { held = pressed; mousePosition = position; }
         public static void SetKey(KeyCode key, bool pressed) { if (pressed) keysHeld.Add(key); else keysHeld.Remove(key); }
-        internal static void Reset() { held = heldBefore = down = up = false; keysHeld.Clear(); keysBefore.Clear(); keysDown.Clear(); keysUp.Clear(); }
+        internal static void Reset() { held = heldBefore = down = up = false; keysHeld.Clear(); keysBefore.Clear(); keysUp.Clear(); }
         internal static void BeginFrame()
         {
             down = held && !heldBefore; up = !held && heldBefore; heldBefore = held;
-            keysDown = new HashSet<KeyCode>(keysHeld.Except(keysBefore));
             keysUp = new HashSet<KeyCode>(keysBefore.Except(keysHeld));
             keysBefore.Clear(); keysBefore.UnionWith(keysHeld);
         }
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
-        public static bool GetKey(KeyCode key) => keysHeld.Contains(key);
-        public static int touchCount => held ? 1 : 0;
     }
 
     public static class Screen
@@ -63,14 +58,11 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 5f;
         /// <summary>The camera tagged MainCamera, as Unity's; the host's scenes carry one.</summary>
-        public static Camera main => GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => Engine.Live().Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
         float UnitsPerPixel => orthographicSize * 2 / Screen.height;
         public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3(
             transform.position.x + (p.x - Screen.width / 2f) * UnitsPerPixel,
             transform.position.y + (p.y - Screen.height / 2f) * UnitsPerPixel, p.z + transform.position.z);
-        public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3(
-            (p.x - transform.position.x) / UnitsPerPixel + Screen.width / 2f,
-            (p.y - transform.position.y) / UnitsPerPixel + Screen.height / 2f, p.z - transform.position.z);
     }
 
     public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
@@ -115,17 +107,12 @@ namespace UnityEngine
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue;
         public static void SetInt(string key, int value) { values[key] = value.ToString(); Save(); }
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetString(string key, string value) { values[key] = value; Save(); }
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteAll() { values.Clear(); Save(); }
     }
 
     public static class Debug
     {
         public static Action<string> Output = Console.WriteLine;
         public static void Log(object message) => Output("[log] " + message);
-        public static void LogWarning(object message) => Output("[warning] " + message);
         public static void LogError(object message) => Output("[error] " + message);
         /// <summary>As in Unity, a script's exception is logged and the frame goes on.</summary>
         public static void LogException(Exception e) => Output("[exception] " + e);
@@ -133,11 +120,9 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type) => type == typeof(Sprite) ? new Sprite { name = path }
             : type == typeof(AudioClip) ? new AudioClip { name = path } : type == typeof(Texture2D) ? new Texture2D(1, 1) { name = path }
             : new Font { name = path };
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
     }
 
     public class WWW
@@ -161,7 +146,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public class WaitForSeconds : YieldInstruction { internal float seconds, due; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public class WaitUntil : YieldInstruction { internal Func<bool> predicate; public WaitUntil(Func<bool> predicate) { this.predicate = predicate; } }
 }
 
@@ -174,7 +158,6 @@ namespace UnityEngine.SceneManagement
         internal static string active = "";
         /// <summary>At the end of the frame the scene's objects go (but the kept ones) and the host builds the named scene.</summary>
         public static void LoadScene(string sceneName) => Engine.pendingScene = sceneName;
-        public static void LoadScene(int index) => throw new NotSupportedException("scenes are loaded by name here");
         public static Scene GetActiveScene() => new Scene { name = active };
     }
 }

@@ -27,15 +27,7 @@ namespace UnityEngine.Events
     {
         readonly List<Action<T>> listeners = new List<Action<T>>();
         public void AddListener(Action<T> call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T arg) { foreach (var l in listeners.ToArray()) l(arg); }
-    }
-    public class UnityEvent
-    {
-        readonly List<Action> listeners = new List<Action>();
-        public void AddListener(Action call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
     }
 }
 
@@ -44,14 +36,12 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
         public bool preserveAspect;
-        public float fillAmount = 1;
         public void SetNativeSize() { }
     }
 
@@ -60,15 +50,9 @@ namespace UnityEngine.UI
         public string text = "";
         public Font font;
         public FontStyle fontStyle;
-        public int fontSize = 14;
     }
 
-    public class Button : Behaviour
-    {
-        public bool interactable = true;
-        public Button.ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public class ButtonClickedEvent : UnityEvent { }
-    }
+    public class Button : Behaviour { }
 }
 
 namespace UnityEngine.EventSystems
@@ -81,7 +65,6 @@ namespace UnityEngine.EventSystems
     {
         public Vector2 position;
         public Vector2 pressPosition;
-        public Vector2 delta;
     }
 
     public class EventTrigger : MonoBehaviour
