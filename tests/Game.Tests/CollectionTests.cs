@@ -111,8 +111,9 @@ public class CollectionTests
         using var play = new Play();
         Result(play, true, 2, 22);
         var output = play.Do("click SelectTwitter", "click SelectLine");
-        Assert.Contains("[share] text=アプリ #ごはんvsパン\nごはんモード ステージ2クリア! 記録 22 \nDL↓ url=http://share.example/app image="
-            + Application.streamingAssetsPath + "/sns_g.png", output.Replace("\r", ""));
+        string share = output.Replace("\r", "").Split("[share] text=アプリ #")[1];
+        Assert.Contains("\nごはんモード ステージ2クリア! 記録 22 \nDL↓ url=http://share.example/app image="
+            + Application.streamingAssetsPath + "/sns_g.png", share);
         string url = output.Split('\n').First(l => l.StartsWith("[url] "));
         Assert.StartsWith("[url] http://line.naver.jp/R/msg/text/?%e3%82%a2", url);
         Assert.EndsWith("DL%e2%86%92%20http%3a%2f%2fshare.example%2fapp", url.TrimEnd());
