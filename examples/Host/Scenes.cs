@@ -1,6 +1,7 @@
 // The host's scene table: builds each scene's objects as Unity would load them. One generic filler
 // gives every field of a scene's scripts a placeholder named after the field (cards[3] for an array
-// element); Scenes.Screens.cs, Scenes.Pan.cs and Scenes.Gohan.cs add what each scene needs beyond it.
+// element); Scenes.Start.cs, Scenes.Collection.cs, Scenes.Pan.cs, Scenes.PanToasterCards.cs, Scenes.Gohan.cs
+// and Scenes.GohanPhysics.cs add what each scene needs beyond it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,8 +35,6 @@ public static partial class Scenes
         ["GohanStage04"] = GohanStage04,
         ["GohanStage05"] = GohanStage05,
     };
-
-    public static IEnumerable<string> Names => table.Keys;
 
     public static void Build(string name)
     {
