@@ -8,10 +8,10 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum PathType { Linear, CatmullRom, CubicBezier }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum Ease { Unset, Linear, OutQuad }
+    public enum PathType { Linear, CatmullRom }
+    public enum PathMode { Full3D }
+    public enum LoopType { Restart, Yoyo }
+    public enum Ease { Linear, OutQuad }
 
     public abstract class Tween
     {
