@@ -231,11 +231,10 @@ namespace UnityEngine
         /// <summary>The nearest collider of the mask's layers on the line; as in Unity, one holding the start counts.</summary>
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
         {
-            Sync();
             var best = new RaycastHit2D();
             float bestFraction = float.MaxValue;
             var input = new RayCastInput { Point1 = new AVector2(start.x, start.y), Point2 = new AVector2(end.x, end.y), MaxFraction = 1 };
-            foreach (var c in Colliders().Where(c => c.fixture != null && ((1 << c.gameObject.layer) & layerMask) != 0))
+            foreach (var c in Sync().Where(c => c.fixture != null && ((1 << c.gameObject.layer) & layerMask) != 0))
             {
                 float fraction;
                 AVector2 p1 = input.Point1;
@@ -251,9 +250,8 @@ namespace UnityEngine
 
         public static Collider2D OverlapPoint(Vector2 point)
         {
-            Sync();
             var p = new AVector2(point.x, point.y);
-            return Colliders().FirstOrDefault(c => c.fixture != null && c.fixture.TestPoint(ref p));
+            return Sync().FirstOrDefault(c => c.fixture != null && c.fixture.TestPoint(ref p));
         }
     }
 }
