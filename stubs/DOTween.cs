@@ -78,9 +78,9 @@ namespace DG.Tweening
                 if (t < at && !tween.started) continue;
                 if (!tween.started) { tween.started = true; tween.Begin(); }
                 float local = Mathf.Clamp(t - at, 0, tween.Duration());
-                float span = tween.duration, inLoop = local;
+                float span = tween.duration;
                 int loop = span <= 0 ? 0 : Math.Min(tween.loops - 1, (int)(local / span));
-                inLoop = local - loop * span;
+                float inLoop = local - loop * span;
                 tween.Goto(tween.loopType == LoopType.Yoyo && loop % 2 == 1 ? span - inLoop : inLoop);
             }
         }

@@ -137,7 +137,7 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>Runs a coroutine until it waits; true when it has finished.</summary>
+        /// <summary>Runs a coroutine until it waits or has finished.</summary>
         static void Advance(Coroutine c)
         {
             while (!c.done)
