@@ -411,6 +411,7 @@ public class GameManager_G03 : GameManager
     void FinishAnimation()
     {
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartAnime.SetActive(false);
         Init();

@@ -379,6 +379,7 @@ public class GameManager_G04 : GameManager
     void FinishAnimation()
     {
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
         Init();

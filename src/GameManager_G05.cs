@@ -350,6 +350,7 @@ public class GameManager_G05 : GameManager
         //プレイヤー出現
         player.SetActive(true);
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
 

@@ -964,6 +964,7 @@ public class GameManager_P01 : GameManager
     void FinishAnimation()
     {
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
         CanvasGame.SetActive(true);

@@ -312,6 +312,7 @@ public class GameManager_P02 : GameManager
     {
         //スタートアニメション終了
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
         CanvasGame.SetActive(true);

@@ -288,6 +288,7 @@ public class GameManager_P03 : GameManager
         //スタートアニメション終了
         player.SetActive(true);
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
         CanvasGame.SetActive(true);

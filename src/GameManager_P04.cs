@@ -617,6 +617,7 @@ public class GameManager_P04 : GameManager
     void FinishAnimation()
     {
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
         CanvasGame.SetActive(true);

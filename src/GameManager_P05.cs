@@ -609,6 +609,7 @@ public class GameManager_P05 : GameManager
     void FinishAnimation()
     {
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartText.SetActive(false);
         Init();

@@ -531,6 +531,7 @@ public class GameManager_G01 : GameManager
     private void FinishAnimation()
     {
         ScoreText.SetActive(true);
+        TimerText.SetActive(true);
         BackButton.SetActive(true);
         StartAnime.SetActive(false);
 

@@ -56,6 +56,24 @@ public class PanStageTests
         Assert.False(MainController.isContinue);
     }
 
+    [Theory]
+    [InlineData("PanStage01")]
+    [InlineData("PanStage02")]
+    [InlineData("PanStage03")]
+    [InlineData("PanStage04")]
+    [InlineData("PanStage05")]
+    [InlineData("GohanStage01")]
+    [InlineData("GohanStage02")]
+    [InlineData("GohanStage03")]
+    [InlineData("GohanStage04")]
+    [InlineData("GohanStage05")]
+    public void StageFrame_CountdownShowsOncePlayBegins(string scene)
+    {
+        using var play = new Play();
+        Assert.Contains("[show] TimerText: inactive", play.Do("load " + scene, "wait 0.1", "click GameStart", "show TimerText"));
+        Assert.Contains("[show] TimerText: active", play.Do("wait 3.1", "show TimerText"));
+    }
+
     [Fact]
     public void PanStage01_FloatsEverySecondScoreGoalAndBomb()
     {
