@@ -413,6 +413,7 @@ public class GameManager_P04 : GameManager
 
     void CheckResult()
     {
+        isLoading = false;  // シャッフルするときはShuffleがまた立てる
         if (CheckDobleOpen())
         {
             int check = 0;
@@ -517,25 +518,34 @@ public class GameManager_P04 : GameManager
                 Shuffle();
             }
         }
-        isLoading = false;
     }
 
     void Shuffle()
     {
         isLoading = true;
         SoundManager.GetComponent<SoundManager>().PlaySE(36);
+        // 入れ替えはカードの行き先どうしで行う（前の入れ替えの移動はまだ終わっていない）
+        Vector3[] goal = new Vector3[max_card];
+        for (int i = 0; i < max_card; i++)
+        {
+            goal[i] = cards[i].transform.localPosition;
+        }
         for (int i = 0; i < max_card; i++)
         {
             int ramdomnum = Random.Range(0, max_card);
             Transform p1 = cards[i].GetComponent<Transform>();
             Transform p2 = cards[ramdomnum].GetComponent<Transform>();
+            Vector3 goal1 = goal[i];
+            Vector3 goal2 = goal[ramdomnum];
+            goal[i] = goal2;
+            goal[ramdomnum] = goal1;
             Vector3[] path1 = new Vector3[] {
-                new Vector3(p1.localPosition.x * 1.5f, p2.localPosition.y * 1.5f, p1.localPosition.z),
-                new Vector3(p2.localPosition.x, p2.localPosition.y, p2.localPosition.z),
+                new Vector3(goal1.x * 1.5f, goal2.y * 1.5f, goal1.z),
+                new Vector3(goal2.x, goal2.y, goal2.z),
             };
             Vector3[] path2 = new Vector3[] {
-                new Vector3(p2.localPosition.x * 1.5f, p1.localPosition.y * 1.5f, p2.localPosition.z),
-                new Vector3(p1.localPosition.x, p1.localPosition.y, p1.localPosition.z),
+                new Vector3(goal2.x * 1.5f, goal1.y * 1.5f, goal2.z),
+                new Vector3(goal1.x, goal1.y, goal1.z),
             };
 
             p2.DOLocalPath(path2, 1.5f, PathType.CatmullRom).SetEase(Ease.OutQuad);

@@ -124,6 +124,9 @@ public class PanToasterCardsTests
         return "tap " + Mathf.RoundToInt(540 + p.x * 192) + " " + Mathf.RoundToInt(960 + p.y * 192);
     }
 
+    static string[] Slots(System.Collections.Generic.IEnumerable<Vector3> at) =>
+        at.Select(p => p.x.ToString("0.000") + " " + p.y.ToString("0.000")).OrderBy(p => p).ToArray();
+
     static string TapPair(Play play, GameManager_P04 gm, int type)
     {
         int a = Find(gm, type), b = Find(gm, type, a);
@@ -171,11 +174,15 @@ public class PanToasterCardsTests
         Assert.Contains("焦げカードなのでシャッフル", output);
         Assert.Contains("[se] SE_PS5_3", output);
         Assert.DoesNotContain(gm.cards, c => c.GetComponent<CardMoving>().isOpen);
+        int moving = Find(gm, 4);
+        Assert.DoesNotContain("[se] SE_PS5_2", play.Do(Tap(gm, moving)));   // no card turns while they move
+        Assert.False(Card(gm, moving).isOpen);
         play.Do("wait 1.5");
         Assert.Contains(Enumerable.Range(0, 10), i => gm.cards[i].transform.position != before[i]);
+        Assert.Equal(Slots(before), Slots(gm.cards.Take(10).Select(c => c.transform.position)));   // one card a slot
 
         before = gm.cards.Take(10).Select(c => c.transform.position).ToArray();
-        output = play.Do(Tap(gm, Find(gm, 8)), "wait 1.1", Tap(gm, Find(gm, 99)), "wait 1.1");   // burnt card second
+        output = play.Do("wait 0.5", Tap(gm, Find(gm, 8)), "wait 1.1", Tap(gm, Find(gm, 99)), "wait 1.1");   // burnt card second
         Assert.Contains("[se] SE_PS5_3", output);
         Assert.DoesNotContain(gm.cards, c => c.GetComponent<CardMoving>().isOpen);
         play.Do("wait 1.5");
