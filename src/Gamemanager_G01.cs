@@ -328,6 +328,7 @@ public class GameManager_G01 : GameManager
             if (CheckCamera())
             {
                 CameraController.isCollision = false;
+                break;
             }
 
             cameraController.transform.Translate(0f, 0.1f, 0f);
@@ -374,7 +375,7 @@ public class GameManager_G01 : GameManager
     //左回転ボタンが押されたときの処理
     public void Rotate()
     {
-        if (isFall == false)
+        if (isFall == false && geneObj.GetComponent<Rigidbody2D>().isKinematic == true)
         {
             geneObj.transform.Rotate(0, 0, -30);
         }

@@ -20,7 +20,9 @@ public class GohanPhysicsTests
     public void Stage03StacksPiecesCameraClimbsAndTimeUpScoresThem()
     {
         using var play = Start("GohanStage03");
-        for (int i = 0; i < 8; i++) play.Do("press 540 1600", "wait 0.1", "release", "wait 2.5");
+        for (int i = 0; i < 4; i++) play.Do("press 540 1600", "wait 0.1", "release", "wait 2.5");
+        Assert.Equal(0, Camera.main.transform.position.y);   // the stack is still below the camera's zone
+        for (int i = 0; i < 4; i++) play.Do("press 540 1600", "wait 0.1", "release", "wait 2.5");
         Assert.True(Camera.main.transform.position.y > 1);
         string output = play.Do("wait 50");
         Assert.Contains("[scene] ResultScene", output);
@@ -34,7 +36,7 @@ public class GohanPhysicsTests
     public void Stage03PieceFallingOffEndsOnceCameraIsBackDown()
     {
         using var play = Start("GohanStage03");
-        for (int i = 0; i < 6; i++) play.Do("press 540 1600", "wait 0.1", "release", "wait 2.5");
+        for (int i = 0; i < 7; i++) play.Do("press 540 1600", "wait 0.1", "release", "wait 2.5");
         Transform cam = Camera.main.transform;
         Assert.True(cam.position.y > 0.5f);
         string output = play.Do("press 156 1600", "wait 0.1", "release");
@@ -43,7 +45,7 @@ public class GohanPhysicsTests
         Assert.Contains(BalanceObject.STATUS.OUT, Pieces().Select(p => p.status));
         Assert.DoesNotContain("[scene] ResultScene", output);
         Assert.Contains("[scene] ResultScene", play.Do("wait 1.1"));
-        Assert.Equal(6, MainController.resultScore);
+        Assert.Equal(7, MainController.resultScore);
     }
 
     [Fact]
@@ -53,7 +55,7 @@ public class GohanPhysicsTests
         play.Do("press 540 1000", "click Rotate", "click Rotate", "wait 0.2");
         BalanceObject piece = Held();
         Assert.Equal(300, piece.transform.eulerAngles.z, 1);
-        play.Do("release", "wait 0.2");
+        play.Do("release", "wait 0.2", "click Rotate");   // it has landed: the button no longer turns it
         Assert.Equal(300, piece.transform.eulerAngles.z, 1);
         Assert.Equal(BalanceObject.STATUS.MOVE, piece.status);
         Assert.Single(Pieces());
