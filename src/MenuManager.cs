@@ -521,9 +521,9 @@ public class MenuManager : MonoBehaviour
 
         hint_type = type;
 
+        isRewardPlaying = true;
         ADManage.Instance.ShowADVideo(status =>
         {
-            isRewardPlaying = true;
             HandleShowResult(status);
         });
 

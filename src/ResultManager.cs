@@ -1176,9 +1176,9 @@ public class ResultManager : MonoBehaviour {
 		}
 
 		Debug.Log ("動画リワード");
+		isRewardPlaying = true;
 		ADManage.Instance.ShowADVideo((status) => 
 		{
-			isRewardPlaying = true;
 			isIntersticial = false;
 			HandleShowResult(status);
 		});
