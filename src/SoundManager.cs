@@ -139,6 +139,11 @@ public class SoundManager : MonoBehaviour {
 			isInit = true;
 			
 		}	
+		else
+		{
+			// 重複したインスタンスは破棄する
+			Destroy(gameObject);
+		}
 	}
 
 	void InitializeFirebase() {
