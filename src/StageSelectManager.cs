@@ -424,6 +424,7 @@ public class StageSelectManager : MonoBehaviour {
         MainController.isModeGohan = true;
         CanvasGohanStage.SetActive(true);
         CanvasPanStage.SetActive(false);
+        Start();    // 選んだモードのクリア数でボタン・背景・吹き出しを作り直す
     }
 
     public void SelectGameMode_Pan()
@@ -433,5 +434,6 @@ public class StageSelectManager : MonoBehaviour {
         MainController.isModeGohan = false;
         CanvasGohanStage.SetActive(false);
         CanvasPanStage.SetActive(true);
+        Start();    // 選んだモードのクリア数でボタン・背景・吹き出しを作り直す
     }
 }

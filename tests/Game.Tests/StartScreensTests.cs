@@ -169,6 +169,12 @@ public class StartScreensTests
         Assert.Contains("[show] Special_Pan: active sprite=SpecialImg_Hatena", output);
         Assert.DoesNotContain("PanStage03", output);
         Assert.Equal(2, Regex.Matches(output, @"\[scene\] ModeSelectScene").Count);
+
+        output = play.Do("click SelectGameMode_Gohan", "show gohan_stageButtons[1]", "show BackImage",
+            "click PushStageSelectButton 2", "wait 0.1");        // no rice challenge cleared yet
+        Assert.Contains("[show] gohan_stageButtons[1]: active sprite=none " + Dim, output);
+        Assert.Contains("[show] BackImage: active sprite=Back_Gohan", output);
+        Assert.DoesNotContain("GohanStage02", output);
     }
 
     [Fact]
