@@ -34,6 +34,10 @@ public class TaracoManager : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
+		// タップは毎フレーム見て、次の物理ステップで使う
+		if (Input.GetMouseButtonDown (0)) {
+			goJump = true;
+		}
 	}
 
 	void FixedUpdate()
@@ -59,7 +63,7 @@ public class TaracoManager : MonoBehaviour {
 				isLongTapStart = false;
 			}
 		}else {
-			if (Input.GetMouseButtonDown (0) && canJump) {
+			if (goJump && canJump) {
 				
 				gameManager.GetComponent<GameManager_G04> ().TaracoJump ();
 				isLongTapStart = true;
@@ -70,6 +74,7 @@ public class TaracoManager : MonoBehaviour {
 				rbody.constraints = RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation;
 			}
 		}
+		goJump = false;
 
 		if (canJump) {
 			runFaceTime += Time.deltaTime;

@@ -81,10 +81,7 @@ public class GohanPhysicsTests
             float hold = tag.StartsWith("B0") && tag != "B01" ? 0.8f : tag.StartsWith("G") ? 0.3f : 0.2f;
             if (gap < (tag == "B01" ? 0.3f : 0.8f) && player.transform.position.y < 0.05f)
             {
-                output.Append(play.Do("press 540 300", "wait 0.05"));
-                // a tap on a frame without a physics step goes unseen: tap again
-                if (player.transform.position.y < 0.05f) output.Append(play.Do("release", "press 540 300", "wait 0.05"));
-                output.Append(play.Do("wait " + (hold - 0.05f), "release"));
+                output.Append(play.Do("press 540 300", "wait " + hold, "release"));
             }
             else output.Append(play.Do("wait 0.05"));
             player = GameObject.Find("player");
