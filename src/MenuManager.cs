@@ -120,6 +120,8 @@ public class MenuManager : MonoBehaviour
 
     public int current_tab = 0;
     public int current_custom_page = 0;
+    // GetCustomImg で作った画像（ページを作り直すときに破棄する）
+    System.Collections.Generic.List<Sprite> customSprites = new System.Collections.Generic.List<Sprite>();
 
 
     bool isModeGohan = false;
@@ -377,11 +379,20 @@ public class MenuManager : MonoBehaviour
         Texture2D tex = new Texture2D(800, 800);
         tex.LoadImage(pngBytes);
 
-        return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+        Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+        customSprites.Add(sprite);
+        return sprite;
     }
 
     void CurrentHenshinPageShow(int all, int Imgcount)
     {
+        foreach (Sprite old in customSprites)
+        {
+            Destroy(old.texture);
+            Destroy(old);
+        }
+        customSprites.Clear();
+
         int custom_start = all - current_custom_page * 4;
 
         switch (Imgcount)

@@ -179,7 +179,9 @@ public class CollectionTests
         Assert.True(On("Henshin_Right"));
         Assert.Equal(5, Width("Henshin_Img01"));
         Assert.Equal(2, Width("Henshin_Img04"));
-        play.Do("click HenshinRight", "click HenshinRight");
+        Sprite shown = Get("Henshin_Img01").GetComponent<Image>().sprite;
+        play.Do("click HenshinRight", "click HenshinRight", "wait 0.1");
+        Assert.True(shown == null && shown.texture == null);   // the page's pictures are let go when it is redrawn
         Assert.Equal(1, Width("Henshin_Img01"));
         Assert.False(On("Henshin_Waku02"));
         play.Do("click HenshinLeft", "click Result_ImgBig 2");
