@@ -251,7 +251,10 @@ public class GameManager_G02 : GameManager
                 }
                 else if (Timer == 4)
                 {
-                    SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    }
                 }
             }
         }
@@ -264,7 +267,10 @@ public class GameManager_G02 : GameManager
 
     public void HitBomb(Vector3 position)
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(42);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(42);
+        }
 
         hitObj.GetComponent<Transform>().position = position;
         hitObj.SetActive(true);
@@ -375,7 +381,10 @@ public class GameManager_G02 : GameManager
 
                     isDoubleTapFinish = true;
 
-                    SoundManager.GetComponent<SoundManager>().PlaySE(13);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(13);
+                    }
 
                     Invoke("ResetPlayerState", 0.5f);
                 }
@@ -398,7 +407,10 @@ public class GameManager_G02 : GameManager
                 punch.SetActive(true);
                 dowblepunch.SetActive(false);
                 baseObj.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
-                SoundManager.GetComponent<SoundManager>().PlaySE(13);
+                if (SoundManager != null)
+                {
+                    SoundManager.GetComponent<SoundManager>().PlaySE(13);
+                }
             }
         }
 
@@ -434,8 +446,11 @@ public class GameManager_G02 : GameManager
         CanvasRule.SetActive(false);
         baseObj.SetActive(true);
 
-        SoundManager.GetComponent<SoundManager>().StopBGM();
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().StopBGM();
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         Invoke("StartAnimation", 1f);
     }
 
@@ -460,7 +475,10 @@ public class GameManager_G02 : GameManager
         }
         StartAnime.SetActive(true);
 
-        SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        }
         Invoke("FinishAnimation", 2f);
     }
 

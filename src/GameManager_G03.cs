@@ -127,7 +127,10 @@ public class GameManager_G03 : GameManager
                 }
                 else if (Timer == 4)
                 {
-                    SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    }
                 }
 
                 if (NattouMode && !ball.GetComponent<PullObjectManager>().isMoving)
@@ -158,7 +161,10 @@ public class GameManager_G03 : GameManager
 
     public void ObjectPull()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(20);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(20);
+        }
     }
 
 
@@ -208,14 +214,20 @@ public class GameManager_G03 : GameManager
         {
             result = STATUS02.FINISH;
             Debug.Log("成功！");
-            SoundManager.GetComponent<SoundManager>().PlaySE(21);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(21);
+            }
             Score = Score + 1;
         }
         if (result == STATUS02.FAILED)
         {
             result = STATUS02.FINISH;
             Debug.Log("失敗。。");
-            SoundManager.GetComponent<SoundManager>().PlaySE(22);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(22);
+            }
             Hp = Hp - 1;
             if (Hp == 2)
             {
@@ -380,8 +392,11 @@ public class GameManager_G03 : GameManager
         StartAnime.SetActive(false);
         CanvasRule.SetActive(false);
 
-        SoundManager.GetComponent<SoundManager>().StopBGM();
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().StopBGM();
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         Invoke("StartAnimation", 1f);
     }
 
@@ -404,7 +419,10 @@ public class GameManager_G03 : GameManager
             StartAnime.GetComponent<Image>().sprite = StartAnime_T;
         }
         StartAnime.SetActive(true);
-        SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        }
         Invoke("FinishAnimation", 2f);
     }
 

@@ -100,7 +100,10 @@ public class GameManager_G04 : GameManager
 
     public void TaracoJump()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(16);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(16);
+        }
     }
 
 
@@ -122,7 +125,10 @@ public class GameManager_G04 : GameManager
                 }
                 else if (Timer == 4)
                 {
-                    SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    }
                 }
                 StartCount = StartCount + 1;
                 if (MainController.isChallengeMode)
@@ -302,13 +308,19 @@ public class GameManager_G04 : GameManager
 
     public void GetTamago()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(19);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(19);
+        }
         Score = Score + 15;
     }
 
     public void RideGohan()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(18);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(18);
+        }
         Score = Score + 10;
     }
 
@@ -319,7 +331,10 @@ public class GameManager_G04 : GameManager
 
     public void HitObj()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(17);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(17);
+        }
         Hp = Hp - 1;
         if (Hp == 2)
         {
@@ -348,8 +363,11 @@ public class GameManager_G04 : GameManager
         StartText.SetActive(false);
         CanvasRule.SetActive(false);
 
-        SoundManager.GetComponent<SoundManager>().StopBGM();
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().StopBGM();
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         Invoke("StartAnimation", 1f);
     }
 
@@ -372,7 +390,10 @@ public class GameManager_G04 : GameManager
             StartText.GetComponent<Image>().sprite = StartAnime_T;
         }
         StartText.SetActive(true);
-        SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        }
         Invoke("FinishAnimation", 2f);
     }
 

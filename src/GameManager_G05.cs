@@ -131,7 +131,10 @@ public class GameManager_G05 : GameManager
                     if (Timer == 4)
                     {
                         //カウントダウン
-                        SoundManager.GetComponent<SoundManager>().PlaySE(3); //4,3,2,1,0
+                        if (SoundManager != null)
+                        {
+                            SoundManager.GetComponent<SoundManager>().PlaySE(3); //4,3,2,1,0
+                        }
                     }
 
                 }
@@ -213,14 +216,20 @@ public class GameManager_G05 : GameManager
     public void GetOcha() //お茶を取った際に呼び出すメソッド
     {
         //効果音を流す
-        SoundManager.GetComponent<SoundManager>().PlaySE(11);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(11);
+        }
         Score += 1;
     }
 
     public void HitOkazu() //おかずに当たった際に呼び出すメソッド
     {
         //効果音を流す
-        SoundManager.GetComponent<SoundManager>().PlaySE(12);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(12);
+        }
         Hp -= 1;
         if (Hp == 2)
         {
@@ -308,9 +317,15 @@ public class GameManager_G05 : GameManager
         CanvasRule.SetActive(false);
 
         //BGM停止
-        SoundManager.GetComponent<SoundManager>().StopBGM();
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().StopBGM();
+        }
         //効果音を流す
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         //1秒後に開始アニメーションを流す
         Invoke("StartAnimation", 1f);
@@ -338,7 +353,10 @@ public class GameManager_G05 : GameManager
         //開始テキストを表示
         StartText.SetActive(true);
         //効果音を流す
-        SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        }
 
         //２秒後にアニメーション終了を指示するメソッド
         Invoke("FinishAnimation", 2f);

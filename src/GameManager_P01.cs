@@ -154,7 +154,10 @@ public class GameManager_P01 : GameManager
                     GameOver();
                 }else if (Timer == 4)
                 {
-                    SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    }
                 }
 
                 if(Timer < 30)
@@ -499,7 +502,10 @@ public class GameManager_P01 : GameManager
 
     void Failed()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(33);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(33);
+        }
         Hp -= 1;
 
         //残HP表示
@@ -532,7 +538,10 @@ public class GameManager_P01 : GameManager
 
     void Success()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(32);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(32);
+        }
         Score += 1;
     }
 
@@ -930,8 +939,11 @@ public class GameManager_P01 : GameManager
 
         CanvasRule.SetActive(false);
 
-        SoundManager.GetComponent<SoundManager>().StopBGM();
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().StopBGM();
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         Invoke("StartAnimation", 1.0f);
     }
@@ -957,7 +969,10 @@ public class GameManager_P01 : GameManager
 
 
         StartText.SetActive(true);
-        SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        }
         Invoke("FinishAnimation", 2.0f);
     }
 

@@ -103,7 +103,10 @@ public class GameManager_P02 : GameManager
                 }
                 else if (Timer == 4)
                 {
-                    SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    }
                 }
                 FloatStart();
             }
@@ -199,19 +202,28 @@ public class GameManager_P02 : GameManager
     //ベーコン取得時
     public void BaconJump()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(24);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(24);
+        }
     }
 
     public void GetFloat(int sc)
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(23);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(23);
+        }
         Score += sc;
         Debug.Log("Score:" + Score);
     }
 
     public void HitTaraco()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(25);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(25);
+        }
         Score -= 50;
         if (0 >= Score)
         {
@@ -223,7 +235,10 @@ public class GameManager_P02 : GameManager
     public void HitBomb()
     {
         //爆弾の場合は即死
-        SoundManager.GetComponent<SoundManager>().PlaySE(25);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(25);
+        }
 
         gameMode = GAME_MODE.GAMEOVER;
         MainController.resultScore = Score;
@@ -278,8 +293,11 @@ public class GameManager_P02 : GameManager
         StartText.SetActive(false);
         CanvasRule.SetActive(false);
 
-        SoundManager.GetComponent<SoundManager>().StopBGM();
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().StopBGM();
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         //アニメーション開始
         Invoke("StartAnimation", 1);
     }
@@ -304,7 +322,10 @@ public class GameManager_P02 : GameManager
                 break;
         }
         StartText.SetActive(true);
-        SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        }
         Invoke("FinishAnimation", 2);
     }
 

@@ -105,7 +105,10 @@ public class GameManager_P03 : GameManager
                 }
                 else if (Timer == 4)
                 {
-                    SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    }
                 }
                 StartCount++;
                 if (StartCount >= BallGeneTime)
@@ -119,7 +122,10 @@ public class GameManager_P03 : GameManager
 
     void BallThrow()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(31);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(31);
+        }
         /*---禁の生成-----------------------------------*/
         int appleRand = Random.Range(0, 10);
         if (appleRand < 3)
@@ -152,18 +158,27 @@ public class GameManager_P03 : GameManager
 
     public void SukaCatch()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(29);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(29);
+        }
     }
 
     public void CatchBall()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(28);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(28);
+        }
         Score ++;
     }
 
     public void FailBall()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(30);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(30);
+        }
         Score -=1;
         if (Score <= 0)
         {
@@ -174,7 +189,10 @@ public class GameManager_P03 : GameManager
 
     public void HitApple()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(30);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(30);
+        }
         if (MainController.isChallengeMode == false)
         {
             //チャレンジ以外でリンゴにぶつかったらライフ減らす
@@ -253,8 +271,11 @@ public class GameManager_P03 : GameManager
         StartText.SetActive(false);
         CanvasRule.SetActive(false);
 
-        SoundManager.GetComponent<SoundManager>().StopBGM();
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().StopBGM();
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         //アニメーション開始
         Invoke("StartAnimation", 1);
     }
@@ -279,7 +300,10 @@ public class GameManager_P03 : GameManager
                 break;
         }
         StartText.SetActive(true);
-        SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        }
         Invoke("FinishAnimation", 2);
     }
 

@@ -132,7 +132,10 @@ public class GameManager_P04 : GameManager
                 }
                 else if (Timer == 4)
                 {
-                    SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    }
                 }
             }
         }
@@ -208,7 +211,10 @@ public class GameManager_P04 : GameManager
     }
     public void Success()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(34);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(34);
+        }
         Score += 1;
     }
     public void Failed()
@@ -382,7 +388,10 @@ public class GameManager_P04 : GameManager
                     {
                         g.GetComponent<CardMoving>().Tap();
                         isLoading = true;  // 判定中は判定しない
-                        SoundManager.GetComponent<SoundManager>().PlaySE(35);
+                        if (SoundManager != null)
+                        {
+                            SoundManager.GetComponent<SoundManager>().PlaySE(35);
+                        }
                         Invoke("CheckResult", 1f);
                     }
                 }
@@ -523,7 +532,10 @@ public class GameManager_P04 : GameManager
     void Shuffle()
     {
         isLoading = true;
-        SoundManager.GetComponent<SoundManager>().PlaySE(36);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(36);
+        }
         // 入れ替えはカードの行き先どうしで行う（前の入れ替えの移動はまだ終わっていない）
         Vector3[] goal = new Vector3[max_card];
         for (int i = 0; i < max_card; i++)
@@ -594,8 +606,11 @@ public class GameManager_P04 : GameManager
         TimerText.SetActive(false);
         StartText.SetActive(false);
         CanvasRule.SetActive(false);
-        SoundManager.GetComponent<SoundManager>().StopBGM();
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().StopBGM();
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         Invoke("StartAnimation", 1f);
     }
     void StartAnimation()
@@ -620,7 +635,10 @@ public class GameManager_P04 : GameManager
         }
 
         StartText.SetActive(true);
-        SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        }
         Invoke("FinishAnimation", 2f);
     }
 

@@ -185,7 +185,10 @@ public class GameManager_P05 : GameManager
                 }
                 else if (Timer == 4)
                 {
-                    SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    }
                 }
 
             }
@@ -417,7 +420,10 @@ public class GameManager_P05 : GameManager
     /// </summary>
     void FranceReset()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(27);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(27);
+        }
         ResetCorns(false);
     }
     /// <summary>
@@ -441,7 +447,10 @@ public class GameManager_P05 : GameManager
         else
         {
 
-            SoundManager.GetComponent<SoundManager>().PlaySE(26);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(26);
+            }
 
             //ä¸€æ—¦ã™ã¹ã¦ã‚³ãƒ¼ãƒ³ã‚’è§¦ã‚Œãªã„ã‚ˆã†ã«ã™ã‚‹
             for (int i = 0; i < max_corn; i++)
@@ -572,8 +581,11 @@ public class GameManager_P05 : GameManager
         ObjFrance.SetActive(true);
 
 
-        SoundManager.GetComponent<SoundManager>().StopBGM();
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().StopBGM();
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         Invoke("StartAnimation", 1f);
     }
@@ -600,7 +612,10 @@ public class GameManager_P05 : GameManager
 
         StartText.SetActive(true);
 
-        SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        }
         // FinishAnimation runs two seconds later, so play begins about three seconds after
         // GameStart.
         Invoke("FinishAnimation", 2f);

@@ -136,7 +136,10 @@ public class GameManager_G01 : GameManager
                 }
                 else if (Timer == 4)
                 {
-                    SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(3);
+                    }
                 }
             }
         }
@@ -268,7 +271,10 @@ public class GameManager_G01 : GameManager
                         isFall = true;
                         GeneTerm = 0;
 
-                        SoundManager.GetComponent<SoundManager>().PlaySE(14);
+                        if (SoundManager != null)
+                        {
+                            SoundManager.GetComponent<SoundManager>().PlaySE(14);
+                        }
                     }
                 }
                 else if (Input.GetMouseButton(0))   //押しっぱにより生成するオブジェクトを動かす
@@ -436,7 +442,10 @@ public class GameManager_G01 : GameManager
             {
                 if (gameMode != GAME_MODE.GAMEOVER)
                 {
-                    SoundManager.GetComponent<SoundManager>().PlaySE(15);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(15);
+                    }
 
                     gameMode = GAME_MODE.GAMEOVER;
 
@@ -499,8 +508,11 @@ public class GameManager_G01 : GameManager
         CanvasRule.SetActive(false);
         baseObj.SetActive(true);
 
-        SoundManager.GetComponent<SoundManager>().StopBGM();
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().StopBGM();
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         Invoke("StartAnimation", 1f);
     }
 
@@ -525,7 +537,10 @@ public class GameManager_G01 : GameManager
         }
         StartAnime.SetActive(true);
 
-        SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(2);
+        }
         Invoke("FinishAnimation", 2f);
     }
 

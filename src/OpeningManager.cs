@@ -184,8 +184,11 @@ public class OpeningManager : MonoBehaviour {
 		
 			isProcessing = true;
 			
-			SoundManager.GetComponent<SoundManager>().StopBGM();
-			SoundManager.GetComponent<SoundManager>().PlaySE( 6 );
+			if( SoundManager != null )
+			{
+				SoundManager.GetComponent<SoundManager>().StopBGM();
+				SoundManager.GetComponent<SoundManager>().PlaySE( 6 );
+			}
 			
 			Debug.Log( "Opening 1_1" );
 			OpeningImg.GetComponent<FadeController>().SetZeroAlfa();
@@ -218,8 +221,11 @@ public class OpeningManager : MonoBehaviour {
 			
 			isProcessing = true;
 			
-			SoundManager.GetComponent<SoundManager>().StopBGM();
-			SoundManager.GetComponent<SoundManager>().PlaySE( 7 );
+			if( SoundManager != null )
+			{
+				SoundManager.GetComponent<SoundManager>().StopBGM();
+				SoundManager.GetComponent<SoundManager>().PlaySE( 7 );
+			}
 			
 			OpeningImg.GetComponent<FadeController>().ChangeSprite( 2 );
 			OpeningImg.GetComponent<FadeController>().SetZeroAlfa();
@@ -251,8 +257,11 @@ public class OpeningManager : MonoBehaviour {
 			
 			isProcessing = true;
 			
-			SoundManager.GetComponent<SoundManager>().StopBGM();
-			SoundManager.GetComponent<SoundManager>().PlaySE( 8 );
+			if( SoundManager != null )
+			{
+				SoundManager.GetComponent<SoundManager>().StopBGM();
+				SoundManager.GetComponent<SoundManager>().PlaySE( 8 );
+			}
 			
 			OpeningImg.GetComponent<FadeController>().ChangeSprite( 3 );
 			OpeningImg.GetComponent<FadeController>().SetZeroAlfa();
@@ -285,8 +294,11 @@ public class OpeningManager : MonoBehaviour {
 			
 			OpeningImg.GetComponent<FadeController>().ChangeSprite( 4 );
 			
-			SoundManager.GetComponent<SoundManager>().StopBGM();
-			SoundManager.GetComponent<SoundManager>().PlaySE( 9 );
+			if( SoundManager != null )
+			{
+				SoundManager.GetComponent<SoundManager>().StopBGM();
+				SoundManager.GetComponent<SoundManager>().PlaySE( 9 );
+			}
 			
 			OpeningImg.GetComponent<FadeController>().SetZeroAlfa();
 			OpeningImg.GetComponent<FadeController>().isFadeIn = true;
@@ -318,8 +330,11 @@ public class OpeningManager : MonoBehaviour {
 			
 			OpeningImg.GetComponent<FadeController>().ChangeSprite( 5 );
 			
-			SoundManager.GetComponent<SoundManager>().StopBGM();
-			SoundManager.GetComponent<SoundManager>().PlaySE( 10 );
+			if( SoundManager != null )
+			{
+				SoundManager.GetComponent<SoundManager>().StopBGM();
+				SoundManager.GetComponent<SoundManager>().PlaySE( 10 );
+			}
 			
 			OpeningImg.GetComponent<FadeController>().SetZeroAlfa();
 			OpeningImg.GetComponent<FadeController>().isFadeIn = true;
@@ -351,7 +366,10 @@ public class OpeningManager : MonoBehaviour {
 			OpeningImg.GetComponent<FadeController>().isFadeOut == false && 
 			isProcessing == false )
 		{
-			SoundManager.GetComponent<SoundManager>().PlaySE( 1 );
+			if( SoundManager != null )
+			{
+				SoundManager.GetComponent<SoundManager>().PlaySE( 1 );
+			}
 			Opening();
 		}
 	}

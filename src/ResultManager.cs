@@ -1128,7 +1128,10 @@ public class ResultManager : MonoBehaviour {
 
 	public void SelectBack () {
 
-		SoundManager.GetComponent<SoundManager> ().PlaySE (1);
+		if (SoundManager != null)
+		{
+			SoundManager.GetComponent<SoundManager> ().PlaySE (1);
+		}
 		SceneManager.LoadScene ("TitleScene");
 	}
 

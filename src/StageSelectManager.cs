@@ -190,7 +190,10 @@ public class StageSelectManager : MonoBehaviour {
         int prev = stageNo - 1;
         if (clearStageNo >= prev)
         {
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
             Debug.Log("ステージ" + stageNo);
             MainController.selectStage = stageNo;
             if (MainController.isModeGohan)
@@ -229,7 +232,10 @@ public class StageSelectManager : MonoBehaviour {
 
     public void PushBackSelectButton()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         if (!MainController.isChallengeMode)
         {
             SceneManager.LoadScene("TitleScene");
@@ -394,7 +400,10 @@ public class StageSelectManager : MonoBehaviour {
 
     public void PushMenuSelectButton()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         MainController.collection_back_type = 0;
         SceneManager.LoadScene("MenuScene");
     }
@@ -403,7 +412,10 @@ public class StageSelectManager : MonoBehaviour {
     {
         if (clearStageNo > 4)
         {
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
             SceneManager.LoadScene("TransformScene");
         }
     }
@@ -412,14 +424,20 @@ public class StageSelectManager : MonoBehaviour {
     {
         if (clearStageNo > 4)
         {
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
             SceneManager.LoadScene("TransformScene");
         }
     }
 
     public void SelectGameMode_Gohan()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         Debug.Log("チャレンジモード：ごはん");
         MainController.isModeGohan = true;
         CanvasGohanStage.SetActive(true);
@@ -429,7 +447,10 @@ public class StageSelectManager : MonoBehaviour {
 
     public void SelectGameMode_Pan()
     {
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
         Debug.Log("チャレンジモード：パン");
         MainController.isModeGohan = false;
         CanvasGohanStage.SetActive(false);

@@ -242,7 +242,10 @@ public class TitleManager : MonoBehaviour
     public void Select_OtherApps()
     {
         //オプションSE（選択音）
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         //アプリ一覧
         Application.OpenURL("https://apps.example");
@@ -252,7 +255,10 @@ public class TitleManager : MonoBehaviour
     public void Select_Setting()
     {
         //オプションSE（選択音）
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         Debug.Log("設定");
 
@@ -262,13 +268,19 @@ public class TitleManager : MonoBehaviour
             SoundButton.GetComponent<Image>().sprite = Sound_OFF;
             // SoundState is written on every toggle, so the next Start restores the same state.
             PlayerPrefs.SetInt("SoundState", 1);
-            SoundManager.GetComponent<SoundManager>().StopBGM();
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().StopBGM();
+            }
         }else{
             isSoundOn = true;
             PlayerPrefs.SetInt("SoundState", 0);
             SoundButton.GetComponent<Image>().sprite = Sound_ON;
             // Restarts BGM track 1, the same track Start plays when sound is on.
-            SoundManager.GetComponent<SoundManager>().PlayBGM(1);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlayBGM(1);
+            }
         }
     }    
 
@@ -276,7 +288,10 @@ public class TitleManager : MonoBehaviour
     public void SelectMode_Gohan()
     {
         //オプションSE（選択音）
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         Debug.Log("ごはんモード");
         //ゲームモード設定
@@ -292,7 +307,10 @@ public class TitleManager : MonoBehaviour
     public void SelectMode_Pan()
     {
         //オプションSE（選択音）
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         Debug.Log("パンモード");
         //ゲームモード設定
@@ -310,7 +328,10 @@ public class TitleManager : MonoBehaviour
         //ストーリーモード未クリアの時は選択不可
         if (MainController.PanClearStory || MainController.GohanClearStory){
             //オプションSE（選択音）
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
 
             // This branch runs only when at least one story is cleared; otherwise the click is
             // ignored without even the select sound.

@@ -243,7 +243,10 @@ public class TransformManager : MonoBehaviour
     public void StartTransform()
     {
         //サウンド再生
-        SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        if (SoundManager != null)
+        {
+            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+        }
 
         //背景とキャラ画像の設定
         if (MainController.isModeGohan)
@@ -363,7 +366,10 @@ public class TransformManager : MonoBehaviour
                 else
                 {
                     //サウンド再生
-                    SoundManager.GetComponent<SoundManager>().PlaySE(28);
+                    if (SoundManager != null)
+                    {
+                        SoundManager.GetComponent<SoundManager>().PlaySE(28);
+                    }
                     //置いた状態ならそのままにする
                     //リストに登録
 
@@ -651,7 +657,10 @@ public class TransformManager : MonoBehaviour
         if (isStart && !isLoading)
         {
             //サウンド再生
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
 
             isLoading = true;
             current_Position -= 1;
@@ -670,7 +679,10 @@ public class TransformManager : MonoBehaviour
         if (isStart && !isLoading)
         {
             //サウンド再生
-            SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            if (SoundManager != null)
+            {
+                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+            }
 
             isLoading = true;
 
@@ -700,7 +712,10 @@ public class TransformManager : MonoBehaviour
                 MainController.ending_type = CheckResult();
 
                 //サウンド再生
-                SoundManager.GetComponent<SoundManager>().PlaySE(1);
+                if (SoundManager != null)
+                {
+                    SoundManager.GetComponent<SoundManager>().PlaySE(1);
+                }
 
                 //画像キャプチャへ移行
                 BackImg.SetActive(false);

@@ -272,4 +272,20 @@ public class StartScreensTests
         Assert.DoesNotContain("[bgm] play", output);
         Assert.DoesNotContain("[se]", output);
     }
+
+    [Fact]
+    public void ScreensPlayOnWithoutASoundObject()
+    {
+        using var play = new Play(("P01_Item_1", 1));
+        Object.Destroy(GameObject.FindGameObjectWithTag("Sound"));
+        var output = play.Do(new[] { "wait 0.1", "load OpeningScene", "wait 3" }.Concat(Taps(5)).ToArray());
+        Assert.Contains("[scene] TitleScene", output);                            // the opening's five pages
+        play.Do("load TransformScene", "wait 0.1", "click StartTransform", "click TapItem_A", "press 540 1200", "release",
+            "click SelectRight");
+        Assert.Single(Object.FindObjectOfType<TransformManager>().putObjects);
+        Assert.Contains("[scene] TitleScene", play.Do("load ResultScene", "wait 0.1", "click SelectBack", "wait 0.1"));
+        play.Do("load PanStage01", "wait 0.1", "click GameStart", "wait 3.1");
+        Assert.Equal(GameManager.GAME_MODE.PLAY, Object.FindObjectOfType<GameManager>().gameMode);
+        Assert.DoesNotContain("[exception]", play.Output);
+    }
 }
