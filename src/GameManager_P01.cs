@@ -502,6 +502,10 @@ public class GameManager_P01 : GameManager
 
     void Failed()
     {
+        if (gameMode == GAME_MODE.GAMEOVER)
+        {
+            return;
+        }
         if (SoundManager != null)
         {
             SoundManager.GetComponent<SoundManager>().PlaySE(33);

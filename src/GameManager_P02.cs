@@ -108,7 +108,10 @@ public class GameManager_P02 : GameManager
                         SoundManager.GetComponent<SoundManager>().PlaySE(3);
                     }
                 }
-                FloatStart();
+                if (gameMode != GAME_MODE.GAMEOVER)
+                {
+                    FloatStart();
+                }
             }
         }
     }

@@ -111,7 +111,7 @@ public class GameManager_P03 : GameManager
                     }
                 }
                 StartCount++;
-                if (StartCount >= BallGeneTime)
+                if (StartCount >= BallGeneTime && gameMode != GAME_MODE.GAMEOVER)
                 {
                     StartCount = 0;
                     BallThrow();

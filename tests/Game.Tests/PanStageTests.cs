@@ -234,7 +234,7 @@ public class PanStageTests
         Assert.True(caught >= 8, output);
         Assert.Equal(caught, Count(output, "[se] SE_PS3_1"));
         Assert.Equal(0, Count(output, "[se] SE_PS3_3"));
-        Assert.Equal(15, Count(output, "[se] SE_PS3_4"));      // one throw every 4 s
+        Assert.Equal(14, Count(output, "[se] SE_PS3_4"));      // one throw every 4 s, none as time is up
         Assert.Contains("[scene] ResultScene", output);
         Assert.Equal(caught, MainController.resultScore);
     }
