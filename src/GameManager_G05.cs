@@ -142,7 +142,7 @@ public class GameManager_G05 : GameManager
                 //おかずを生み出す時間を加算する
                 StartCount++;
                 //生み出す時間がオカズの生みだす時間を上回っていたら
-                if (StartCount >= OkazuGeneTime)
+                if (StartCount >= OkazuGeneTime && gameMode != GAME_MODE.GAMEOVER)
                 {
                     //とりあえず0にリセットする。
                     StartCount = 0;
@@ -152,7 +152,7 @@ public class GameManager_G05 : GameManager
                 //お茶をうみだす時間を加算する
                 OchaStartCount++;
                 //生み出す時間がお茶の生み出す時間を上回っていたら
-                if (OchaStartCount >= OchaGeneTime)
+                if (OchaStartCount >= OchaGeneTime && gameMode != GAME_MODE.GAMEOVER)
                 {
                     //とりあえず0にリセットする。
                     OchaStartCount = 0;
