@@ -378,7 +378,7 @@ public class GameManager_P04 : GameManager
             {
                 if (g.tag == "Card")
                 {
-                    if (g.GetComponent<CardMoving>().isOpen) { isClick = false; }
+                    if (g.GetComponent<CardMoving>().isOpen || g.GetComponent<CardMoving>().isFinish) { isClick = false; }
                     else { isClick = true; }
                 }
                 if (isClick)

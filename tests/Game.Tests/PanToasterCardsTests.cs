@@ -150,7 +150,8 @@ public class PanToasterCardsTests
         Assert.True(Card(gm, a).isFinish && Card(gm, b).isFinish);
         Assert.True(gm.Maru01.activeSelf);
         Assert.Equal("1", gm.ScoreText.GetComponent<UnityEngine.UI.Text>().text);
-        play.Do("wait 2");
+        play.Do(Tap(gm, a), "wait 1.1", Tap(gm, b), "wait 1.1");   // the circled pair can't be scored twice
+        Assert.Equal("1", gm.ScoreText.GetComponent<UnityEngine.UI.Text>().text);
         Assert.False(gm.cards[a].activeSelf || gm.cards[b].activeSelf || gm.Maru01.activeSelf);
         output = play.Do("wait 60");
         Assert.Contains("[scene] ResultScene", output);
