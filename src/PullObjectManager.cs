@@ -213,7 +213,7 @@ public class PullObjectManager : MonoBehaviour {
 	// ドラッグ開始
 	private void OnBeginDrag( PointerEventData data ){
 		
-		if( isDraging == false && isMoving == false )
+		if( isDraging == false && isMoving == false && isReady == true )
 		{
 			Arrow.SetActive(true);
 			
@@ -279,7 +279,7 @@ public class PullObjectManager : MonoBehaviour {
 	
 	void OnTriggerEnter2D(Collider2D col){
 
-		if(col.gameObject.tag == "Obj"){
+		if(col.gameObject.tag == "Obj" && isMoving == true){
 			Debug.Log("当たった");
             isSuccess = true;
 			

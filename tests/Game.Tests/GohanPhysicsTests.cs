@@ -180,7 +180,12 @@ public class GohanPhysicsTests
         Ready(play);
         Vector2 a = Aim();
         Pull(play, a.x, a.y);
+        var veg = gm.ball.GetComponent<PullObjectManager>();
+        while (veg.isMoving) play.Do("wait 0.02");
+        Vector2 at = new Vector2(540, 960) + (Vector2)gm.ball.transform.position * 192;   // a drag while the hit is judged
+        play.Do($"press {at.x} {at.y}", $"move {at.x} {at.y + 1}", $"move {at.x} {at.y - 100}", "release");
         Ready(play);
+        Assert.True(gm.Life03.activeSelf);
         Pull(play, 0, -10);   // too weak: stops at once
         Assert.Equal("Batsu", gm.Hantei.GetComponent<SpriteRenderer>().sprite.name);
         Ready(play);
@@ -229,6 +234,16 @@ public class GohanPhysicsTests
         var moved = Enumerable.Range(0, 10).Select(_ => Moves(play, target, 1)).ToList();
         Assert.True(moved.Sum() >= 3);
         Assert.DoesNotContain(Enumerable.Range(0, 9), i => moved[i] + moved[i + 1] > 1);
+
+        var gm = Object.FindObjectOfType<GameManager_G03>();
+        var veg = gm.ball.GetComponent<PullObjectManager>();
+        Ready(play);
+        Pull(play, 0, -60);                                   // stops short of the rice ball
+        while (veg.isMoving || veg.transform.position.y < -2.4f) play.Do("wait 0.02");
+        target.position = veg.transform.position;             // which then jumps onto it
+        var output = play.Do("wait 1.5");
+        Assert.DoesNotContain("当たった", output);
+        Assert.Equal(2, gm.Hp);
     }
 
     /// <summary>How many times the rice ball changed place over the seconds given, looked at each second.</summary>
