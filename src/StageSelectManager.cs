@@ -255,6 +255,7 @@ public class StageSelectManager : MonoBehaviour {
 
             BossImage_Pan.SetActive(true);
             BossImage_Gohan.SetActive(false);
+            Special_Pan.SetActive(false);
 
             BackImage.GetComponent<Image>().sprite = Back_Gohan;
 
@@ -330,6 +331,7 @@ public class StageSelectManager : MonoBehaviour {
 
             BossImage_Pan.SetActive(false);
             BossImage_Gohan.SetActive(true);
+            Special_Gohan.SetActive(false);
 
             BackImage.GetComponent<Image>().sprite = Back_Pan;
 

@@ -170,8 +170,9 @@ public class StartScreensTests
         Assert.DoesNotContain("PanStage03", output);
         Assert.Equal(2, Regex.Matches(output, @"\[scene\] ModeSelectScene").Count);
 
-        output = play.Do("click SelectGameMode_Gohan", "show gohan_stageButtons[1]", "show BackImage",
+        output = play.Do("click SelectGameMode_Gohan", "show gohan_stageButtons[1]", "show BackImage", "show Special_Pan",
             "click PushStageSelectButton 2", "wait 0.1");        // no rice challenge cleared yet
+        Assert.Contains("[show] Special_Pan: inactive", output);
         Assert.Contains("[show] gohan_stageButtons[1]: active sprite=none " + Dim, output);
         Assert.Contains("[show] BackImage: active sprite=Back_Gohan", output);
         Assert.DoesNotContain("GohanStage02", output);
