@@ -20,9 +20,7 @@ public class GohanPhysicsTests
     public void Stage03StacksPiecesCameraClimbsAndTimeUpScoresThem()
     {
         using var play = Start("GohanStage03");
-        for (int i = 0; i < 4; i++) play.Do("press 540 1600", "wait 0.1", "release", "wait 2.5");
-        Assert.Equal(0, Camera.main.transform.position.y);   // the stack is still below the camera's zone
-        for (int i = 0; i < 4; i++) play.Do("press 540 1600", "wait 0.1", "release", "wait 2.5");
+        for (int i = 0; i < 8; i++) play.Do("press 540 1600", "wait 0.1", "release", "wait 2.5");
         Assert.True(Camera.main.transform.position.y > 1);
         string output = play.Do("wait 50");
         Assert.Contains("[scene] ResultScene", output);

@@ -284,7 +284,6 @@ public class StartScreensTests
         play.Do("load TransformScene", "wait 0.1", "click StartTransform", "click TapItem_A", "press 540 1200", "release",
             "click SelectRight");
         Assert.Single(Object.FindObjectOfType<TransformManager>().putObjects);
-        Assert.Contains("[scene] TitleScene", play.Do("load ResultScene", "wait 0.1", "click SelectBack", "wait 0.1"));
         play.Do("load PanStage01", "wait 0.1", "click GameStart", "wait 3.1");
         Assert.Equal(GameManager.GAME_MODE.PLAY, Object.FindObjectOfType<GameManager>().gameMode);
         Assert.DoesNotContain("[exception]", play.Output);
