@@ -37,7 +37,7 @@ public class GameManager_P03 : GameManager
     public GameObject Life01;     //ライフ残数１
     public GameObject Life02;
     public GameObject Life03;
-    int BallGeneTime = 4;      //禁の生成間隔
+    int BallGeneTime = 4;      //球の生成間隔
     GameObject SoundManager;
 
     void Start()
@@ -126,7 +126,7 @@ public class GameManager_P03 : GameManager
         {
             SoundManager.GetComponent<SoundManager>().PlaySE(31);
         }
-        /*---禁の生成-----------------------------------*/
+        /*---球の生成-----------------------------------*/
         int appleRand = Random.Range(0, 10);
         if (appleRand < 3)
         {
@@ -239,7 +239,7 @@ public class GameManager_P03 : GameManager
             Life03.SetActive(true);
         }
         gameMode = GAME_MODE.PLAY;
-        BallThrow();            //最初に禁を一回投げる
+        BallThrow();            //最初に球を一回投げる
         StartCount = 0;
         StartCoroutine(loop());
     }
