@@ -452,7 +452,7 @@ public class GameManager_P05 : GameManager
                 SoundManager.GetComponent<SoundManager>().PlaySE(26);
             }
 
-            //ä¸€æ—¦ã™ã¹ã¦ã‚³ãƒ¼ãƒ³ã‚’è§¦ã‚Œãªã„ã‚ˆã†ã«ã™ã‚‹
+            //一旦すべてコーンを触れないようにする
             for (int i = 0; i < max_corn; i++)
             {
                 // Every still-enabled corn becomes a trigger with isInit cleared while the spoon
@@ -464,7 +464,7 @@ public class GameManager_P05 : GameManager
                 }
             }
 
-            //ã‚³ãƒ¼ãƒ³ãŒã‚¹ãƒ—ãƒ¼ãƒ³ã«ä¹—ã£ã¦ã‚‹ã‹ãƒã‚§ãƒƒã‚¯
+            //コーンがスプーンに乗ってるかチェック
             getcorns = new List<int>();
             for (int i = 0; i < max_corn; i++)
             {
