@@ -425,8 +425,8 @@ public class GameManager_P04 : GameManager
         isLoading = false;  // シャッフルするときはShuffleがまた立てる
         if (CheckDobleOpen())
         {
-            int check = 0;
-            int d = 0;
+            int firstType = 0;
+            int firstIndex = 0;
             bool bInit = false;
 
             bool bSuccess = false;
@@ -434,25 +434,25 @@ public class GameManager_P04 : GameManager
             {
                 if (cards[i].GetComponent<CardMoving>().isOpen)
                 {
-                    if (check > 0)
+                    if (firstType > 0)
                     {
-                        if (check == cards[i].GetComponent<CardMoving>().cardtype)// 成功
+                        if (firstType == cards[i].GetComponent<CardMoving>().cardtype)// 成功
                         {
                             Debug.Log("成功！");
                             bSuccess = true;
                             Success();
                             cards[i].GetComponent<CardMoving>().isFinish = true;
                             cards[i].GetComponent<CardMoving>().isOpen = false;
-                            cards[d].GetComponent<CardMoving>().isFinish = true;
-                            cards[d].GetComponent<CardMoving>().isOpen = false;
+                            cards[firstIndex].GetComponent<CardMoving>().isFinish = true;
+                            cards[firstIndex].GetComponent<CardMoving>().isOpen = false;
 
                             // ○
                             Maru01.transform.localPosition = cards[i].transform.localPosition;
-                            Maru02.transform.localPosition = cards[d].transform.localPosition;
+                            Maru02.transform.localPosition = cards[firstIndex].transform.localPosition;
                             Maru01.SetActive(true);
                             Maru02.SetActive(true);
 
-                            StartCoroutine(MaruAnimation(2f, i, d));
+                            StartCoroutine(MaruAnimation(2f, i, firstIndex));
                             // カードは一時消そう
                             break;
                         }
@@ -469,8 +469,8 @@ public class GameManager_P04 : GameManager
                             bInit = true;
                             break;
                         }
-                        check = cards[i].GetComponent<CardMoving>().cardtype;
-                        d = i;
+                        firstType = cards[i].GetComponent<CardMoving>().cardtype;
+                        firstIndex = i;
                     }
                 }
             }
@@ -511,18 +511,18 @@ public class GameManager_P04 : GameManager
         }
         else
         {
-            bool flag = false;
+            bool bInit = false;
             for (int i = 0; i < max_card; i++)
             {
                 if (cards[i].GetComponent<CardMoving>().isOpen && cards[i].GetComponent<CardMoving>().cardtype == 99)
                 {
                     Debug.Log("焦げカードなのでシャッフル");
                     cards[i].GetComponent<CardMoving>().Tap();
-                    flag = true;
+                    bInit = true;
                     break;
                 }
             }
-            if (flag)
+            if (bInit)
             {
                 Shuffle();
             }
