@@ -352,16 +352,16 @@ public class GameManager_P05 : GameManager
 
                 Score = Score + (getcorns.Count * 1);
 
-                // a counts every corn collected so far in this round, not just this scoop's, so
+                // getCount counts every corn collected so far in this round, not just this scoop's, so
                 // the field is refilled with ResetCorns(true) only once all max_corn corns are
                 // taken.
-                int a = 0;
+                int getCount = 0;
 
                 for (int i = 0; i < max_corn; i++)
                 {
                     if (corns[i].GetComponent<Corn>().isGet == true)
                     {
-                        a++;
+                        getCount++;
                     }
                     corns[i].GetComponent<Corn>().isRidding = false;
                 }
@@ -371,14 +371,14 @@ public class GameManager_P05 : GameManager
                 Spoon.transform.localPosition = new Vector2(Spoon.transform.localPosition.x, -1.2f);
 
 
-                if (a == max_corn)
+                if (getCount == max_corn)
                 {
                     Debug.Log("コーンを全てすくったから復活させる");
                     ResetCorns(true);
                 }
                 else
                 {
-                    Debug.Log("ゲットしたコーンの数:" + a);
+                    Debug.Log("ゲットしたコーンの数:" + getCount);
                 }
 
                 // The bread phase starts after 3 scoops (2 in challenge mode). ObjFrance swaps for
