@@ -423,9 +423,9 @@ public class GameManager_G01 : GameManager
 
         for (int i = 0; i < set_objects.Count; i++)
         {
-            GameObject CopyObj = Clone(set_objects[i]);
-            CopyObj.transform.parent = this.CopyObj.transform;
-            CopyObj.SetActive(false);
+            GameObject copy = Clone(set_objects[i]);
+            copy.transform.parent = CopyObj.transform;
+            copy.SetActive(false);
         }
     }
 
