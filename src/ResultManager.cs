@@ -159,15 +159,15 @@ public class ResultManager : MonoBehaviour {
 			Text02.SetActive (false);
 
 			if (MainController.isModeGohan) {
-				if (PlayerPrefs.GetInt (string.Concat ("Best_G_S", MainController.selectStage), 0) <= MainController.resultScore) {
-					PlayerPrefs.SetInt (string.Concat ("Best_G_S", MainController.selectStage), MainController.resultScore);
+				if (PlayerPrefs.GetInt ("Best_G_S" + MainController.selectStage, 0) <= MainController.resultScore) {
+					PlayerPrefs.SetInt ("Best_G_S" + MainController.selectStage, MainController.resultScore);
 				}
-				BestScoreText.GetComponent<Text> ().text = string.Concat(string.Empty, PlayerPrefs.GetInt (string.Concat ("Best_G_S", MainController.selectStage), 0));
+				BestScoreText.GetComponent<Text> ().text = "" + PlayerPrefs.GetInt ("Best_G_S" + MainController.selectStage, 0);
 			} else {
-				if (PlayerPrefs.GetInt (string.Concat ("Best_P_S", MainController.selectStage), 0) <= MainController.resultScore) {
-					PlayerPrefs.SetInt (string.Concat ("Best_P_S", MainController.selectStage), MainController.resultScore);
+				if (PlayerPrefs.GetInt ("Best_P_S" + MainController.selectStage, 0) <= MainController.resultScore) {
+					PlayerPrefs.SetInt ("Best_P_S" + MainController.selectStage, MainController.resultScore);
 				}
-				BestScoreText.GetComponent<Text> ().text = string.Concat(string.Empty, PlayerPrefs.GetInt (string.Concat ("Best_P_S", MainController.selectStage), 0));
+				BestScoreText.GetComponent<Text> ().text = "" + PlayerPrefs.GetInt ("Best_P_S" + MainController.selectStage, 0);
 			}
 			BestScoreText.SetActive (true);
 
@@ -392,7 +392,7 @@ public class ResultManager : MonoBehaviour {
 
 		GameOverFace.SetActive (false);
 		GameOverText.SetActive (false);
-		ScoreText.GetComponent<Text> ().text = string.Concat(string.Empty, MainController.resultScore);
+		ScoreText.GetComponent<Text> ().text = "" + MainController.resultScore;
 		BackImage.GetComponent<SpriteRenderer> ().sprite = BackNomal;
 
 		GetItem ();
@@ -1207,9 +1207,9 @@ public class ResultManager : MonoBehaviour {
 					}
 
 					if (MainController.isModeGohan) {
-						SceneManager.LoadScene (string.Concat ("GohanStage0", MainController.selectStage));
+						SceneManager.LoadScene ("GohanStage0" + MainController.selectStage);
 					} else {
-						SceneManager.LoadScene (string.Concat ("PanStage0", MainController.selectStage));
+						SceneManager.LoadScene ("PanStage0" + MainController.selectStage);
 					}
 				} else {
 					isIntersticial = false;
@@ -1254,9 +1254,9 @@ public class ResultManager : MonoBehaviour {
 			Debug.Log ("リトライ");
 
 			if (MainController.isModeGohan) {
-				SceneManager.LoadScene (string.Concat ("GohanStage0", MainController.selectStage));
+				SceneManager.LoadScene ("GohanStage0" + MainController.selectStage);
 			} else {
-				SceneManager.LoadScene (string.Concat ("PanStage0", MainController.selectStage));
+				SceneManager.LoadScene ("PanStage0" + MainController.selectStage);
 			}
 		}
 	}
@@ -1304,13 +1304,13 @@ public class ResultManager : MonoBehaviour {
 					Application.systemLanguage == SystemLanguage.Korean ? "밥 도전 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "白飯的挑戰模式 過第" :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "米饭的挑战模式 第" : "ごはんのチャレンジモード ステージ";
-					sharedText = string.Concat(appName01, "\n", appName02, MainController.selectStage, " ", modeText, "\n", appInstallText);
+					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + " " + modeText + "\n" + appInstallText;
 				} else {
 					appName02 = Application.systemLanguage == SystemLanguage.English ? "Rice Mode Stage" : 
 					Application.systemLanguage == SystemLanguage.Korean ? "밥 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "白飯模式 過第" :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "米饭模式 第" : "ごはんモード ステージ";
-					sharedText = string.Concat(appName01, "\n", appName02, MainController.selectStage, " ", modeText, "\n", appInstallText);
+					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + " " + modeText + "\n" + appInstallText;
 				}
 			} else {
 				modeText = Application.systemLanguage == SystemLanguage.English ? "Clear!! Score" : 
@@ -1323,16 +1323,16 @@ public class ResultManager : MonoBehaviour {
 					Application.systemLanguage == SystemLanguage.Korean ? "밥 도전 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "白飯的挑戰模式 過第" :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "米饭的挑战模式 第" : "ごはんのチャレンジモード ステージ";
-					sharedText = string.Concat(appName01, "\n", appName02, MainController.selectStage, modeText, MainController.resultScore, " \n", appInstallText);
+					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + modeText + MainController.resultScore + " \n" + appInstallText;
 				} else {
 					appName02 = Application.systemLanguage == SystemLanguage.English ? "Rice Mode Stage" : 
 					Application.systemLanguage == SystemLanguage.Korean ? "밥 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "白飯模式 過第" :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "米饭模式 第" : "ごはんモード ステージ";
-					sharedText = string.Concat(appName01, "\n", appName02, MainController.selectStage, modeText, MainController.resultScore, " \n", appInstallText);
+					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + modeText + MainController.resultScore + " \n" + appInstallText;
 				}
 
-				imgPath = string.Concat (Application.streamingAssetsPath, "/sns_g.png");
+				imgPath = Application.streamingAssetsPath + "/sns_g.png";
 			}
 
 		// パンモード
@@ -1348,13 +1348,13 @@ public class ResultManager : MonoBehaviour {
 					Application.systemLanguage == SystemLanguage.Korean ? "빵 도전 모드 스테이지 " : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "麵包的挑戰模式 過第 " :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "面包的挑战模式 第 " : "パンのチャレンジモード ステージ";
-					sharedText = string.Concat(appName01, "\n", appName02, MainController.selectStage, " ", modeText, "\n", appInstallText);
+					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + " " + modeText + "\n" + appInstallText;
 				} else {
 					appName02 = Application.systemLanguage == SystemLanguage.English ? "Bread  Mode Stage " : 
 					Application.systemLanguage == SystemLanguage.Korean ? "빵 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "麵包模式 過第 " :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "面包模式 第 " : "パンモード ステージ";
-					sharedText = string.Concat(appName01, "\n", appName02, MainController.selectStage, " ", modeText, "\n", appInstallText);
+					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + " " + modeText + "\n" + appInstallText;
 				}
 			} else {
 				modeText = Application.systemLanguage == SystemLanguage.English ? "Clear!! Score" : 
@@ -1367,16 +1367,16 @@ public class ResultManager : MonoBehaviour {
 					Application.systemLanguage == SystemLanguage.Korean ? "빵 도전 모드 스테이지 " : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "麵包的挑戰模式 過第 " :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "面包的挑战模式 第 " : "パンのチャレンジモード ステージ";
-					sharedText = string.Concat(appName01, "\n", appName02, MainController.selectStage, modeText, MainController.resultScore, " \n", appInstallText);
+					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + modeText + MainController.resultScore + " \n" + appInstallText;
 				} else {
 					appName02 = Application.systemLanguage == SystemLanguage.English ? "Bread  Mode Stage " : 
 					Application.systemLanguage == SystemLanguage.Korean ? "빵 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "麵包模式 過第 " :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "面包模式 第 " : "パンモード ステージ";
-					sharedText = string.Concat(appName01, "\n", appName02, MainController.selectStage, modeText, MainController.resultScore, " \n", appInstallText);
+					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + modeText + MainController.resultScore + " \n" + appInstallText;
 				}
 				
-				imgPath = string.Concat (Application.streamingAssetsPath, "/sns_p.png");
+				imgPath = Application.streamingAssetsPath + "/sns_p.png";
 			}
 		}
 
