@@ -1280,12 +1280,12 @@ public class ResultManager : MonoBehaviour {
 		string linkUrl = string.Empty;
 		string imgPath = string.Empty;
 
-		string appName01 = string.Empty;
-		string appName02 = string.Empty;
-		string modeText = string.Empty;
+		string appName = string.Empty;
+		string stageText = string.Empty;
+		string resultText = string.Empty;
 		string appInstallText = string.Empty;
 
-		appName01 = Application.systemLanguage == SystemLanguage.English ? "#RicevsBread app" : 
+		appName = Application.systemLanguage == SystemLanguage.English ? "#RicevsBread app" : 
 					Application.systemLanguage == SystemLanguage.Korean ? "앱 #밥vs빵" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "App #白飯vs麵包" :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "应用 #米饭vs面包" : "アプリ #ごはんvsパン";
@@ -1294,42 +1294,42 @@ public class ResultManager : MonoBehaviour {
 		// ごはんモード
 		if (MainController.isModeGohan) {
 			if (isGameOver) {
-				modeText = Application.systemLanguage == SystemLanguage.English ? "Game Over" : 
+				resultText = Application.systemLanguage == SystemLanguage.English ? "Game Over" : 
 						Application.systemLanguage == SystemLanguage.Korean ? "게임 오버" : 
 						Application.systemLanguage == SystemLanguage.ChineseTraditional ? "遊戲結束" :
 						Application.systemLanguage == SystemLanguage.ChineseSimplified ? "游戏结束" : "ゲームオーバー";
 
 				if (MainController.isChallengeMode) {
-					appName02 = Application.systemLanguage == SystemLanguage.English ? "Rice Challenge Mode Stage" : 
+					stageText = Application.systemLanguage == SystemLanguage.English ? "Rice Challenge Mode Stage" : 
 					Application.systemLanguage == SystemLanguage.Korean ? "밥 도전 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "白飯的挑戰模式 過第" :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "米饭的挑战模式 第" : "ごはんのチャレンジモード ステージ";
-					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + " " + modeText + "\n" + appInstallText;
+					sharedText = appName + "\n" + stageText + MainController.selectStage + " " + resultText + "\n" + appInstallText;
 				} else {
-					appName02 = Application.systemLanguage == SystemLanguage.English ? "Rice Mode Stage" : 
+					stageText = Application.systemLanguage == SystemLanguage.English ? "Rice Mode Stage" : 
 					Application.systemLanguage == SystemLanguage.Korean ? "밥 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "白飯模式 過第" :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "米饭模式 第" : "ごはんモード ステージ";
-					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + " " + modeText + "\n" + appInstallText;
+					sharedText = appName + "\n" + stageText + MainController.selectStage + " " + resultText + "\n" + appInstallText;
 				}
 			} else {
-				modeText = Application.systemLanguage == SystemLanguage.English ? "Clear!! Score" : 
+				resultText = Application.systemLanguage == SystemLanguage.English ? "Clear!! Score" : 
 						Application.systemLanguage == SystemLanguage.Korean ? "클리어!! 기록" :
 						Application.systemLanguage == SystemLanguage.ChineseTraditional ? "關！！紀錄分數" :
 						Application.systemLanguage == SystemLanguage.ChineseSimplified ? "关闯关成功！！记录" : "クリア! 記録 ";
 				
 				if (MainController.isChallengeMode) {
-					appName02 = Application.systemLanguage == SystemLanguage.English ? "Rice Challenge Mode Stage" : 
+					stageText = Application.systemLanguage == SystemLanguage.English ? "Rice Challenge Mode Stage" : 
 					Application.systemLanguage == SystemLanguage.Korean ? "밥 도전 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "白飯的挑戰模式 過第" :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "米饭的挑战模式 第" : "ごはんのチャレンジモード ステージ";
-					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + modeText + MainController.resultScore + " \n" + appInstallText;
+					sharedText = appName + "\n" + stageText + MainController.selectStage + resultText + MainController.resultScore + " \n" + appInstallText;
 				} else {
-					appName02 = Application.systemLanguage == SystemLanguage.English ? "Rice Mode Stage" : 
+					stageText = Application.systemLanguage == SystemLanguage.English ? "Rice Mode Stage" : 
 					Application.systemLanguage == SystemLanguage.Korean ? "밥 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "白飯模式 過第" :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "米饭模式 第" : "ごはんモード ステージ";
-					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + modeText + MainController.resultScore + " \n" + appInstallText;
+					sharedText = appName + "\n" + stageText + MainController.selectStage + resultText + MainController.resultScore + " \n" + appInstallText;
 				}
 
 				imgPath = Application.streamingAssetsPath + "/sns_g.png";
@@ -1338,42 +1338,42 @@ public class ResultManager : MonoBehaviour {
 		// パンモード
 		} else {
 			if (isGameOver) {
-				modeText = Application.systemLanguage == SystemLanguage.English ? "Game Over" : 
+				resultText = Application.systemLanguage == SystemLanguage.English ? "Game Over" : 
 						Application.systemLanguage == SystemLanguage.Korean ? "게임 오버" :
 						Application.systemLanguage == SystemLanguage.ChineseTraditional ? "遊戲結束" :
 						Application.systemLanguage == SystemLanguage.ChineseSimplified ? "游戏结束" : "ゲームオーバー";
 
 				if (MainController.isChallengeMode) {
-					appName02 = Application.systemLanguage == SystemLanguage.English ? "Bread Challenge Mode Stage" : 
+					stageText = Application.systemLanguage == SystemLanguage.English ? "Bread Challenge Mode Stage" : 
 					Application.systemLanguage == SystemLanguage.Korean ? "빵 도전 모드 스테이지 " : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "麵包的挑戰模式 過第 " :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "面包的挑战模式 第 " : "パンのチャレンジモード ステージ";
-					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + " " + modeText + "\n" + appInstallText;
+					sharedText = appName + "\n" + stageText + MainController.selectStage + " " + resultText + "\n" + appInstallText;
 				} else {
-					appName02 = Application.systemLanguage == SystemLanguage.English ? "Bread  Mode Stage " : 
+					stageText = Application.systemLanguage == SystemLanguage.English ? "Bread  Mode Stage " : 
 					Application.systemLanguage == SystemLanguage.Korean ? "빵 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "麵包模式 過第 " :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "面包模式 第 " : "パンモード ステージ";
-					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + " " + modeText + "\n" + appInstallText;
+					sharedText = appName + "\n" + stageText + MainController.selectStage + " " + resultText + "\n" + appInstallText;
 				}
 			} else {
-				modeText = Application.systemLanguage == SystemLanguage.English ? "Clear!! Score" : 
+				resultText = Application.systemLanguage == SystemLanguage.English ? "Clear!! Score" : 
 						Application.systemLanguage == SystemLanguage.Korean ? "클리어!! 기록" : 
 						Application.systemLanguage == SystemLanguage.ChineseTraditional ? "關！！紀錄分數" :
 						Application.systemLanguage == SystemLanguage.ChineseSimplified ? "关闯关成功！！记录" : "クリア! 記録 ";
 
 				if (MainController.isChallengeMode) {
-					appName02 = Application.systemLanguage == SystemLanguage.English ? "Bread Challenge Mode Stage" : 
+					stageText = Application.systemLanguage == SystemLanguage.English ? "Bread Challenge Mode Stage" : 
 					Application.systemLanguage == SystemLanguage.Korean ? "빵 도전 모드 스테이지 " : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "麵包的挑戰模式 過第 " :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "面包的挑战模式 第 " : "パンのチャレンジモード ステージ";
-					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + modeText + MainController.resultScore + " \n" + appInstallText;
+					sharedText = appName + "\n" + stageText + MainController.selectStage + resultText + MainController.resultScore + " \n" + appInstallText;
 				} else {
-					appName02 = Application.systemLanguage == SystemLanguage.English ? "Bread  Mode Stage " : 
+					stageText = Application.systemLanguage == SystemLanguage.English ? "Bread  Mode Stage " : 
 					Application.systemLanguage == SystemLanguage.Korean ? "빵 모드 스테이지" : 
 					Application.systemLanguage == SystemLanguage.ChineseTraditional ? "麵包模式 過第 " :
 					Application.systemLanguage == SystemLanguage.ChineseSimplified ? "面包模式 第 " : "パンモード ステージ";
-					sharedText = appName01 + "\n" + appName02 + MainController.selectStage + modeText + MainController.resultScore + " \n" + appInstallText;
+					sharedText = appName + "\n" + stageText + MainController.selectStage + resultText + MainController.resultScore + " \n" + appInstallText;
 				}
 				
 				imgPath = Application.streamingAssetsPath + "/sns_p.png";
@@ -1384,8 +1384,8 @@ public class ResultManager : MonoBehaviour {
 
 		if (isLine)
 		{
-			var shareText = WWW.EscapeURL(sharedText + " " + linkUrl, Encoding.UTF8).Replace("+", "%20");
-			Application.OpenURL("http://line.naver.jp/R/msg/text/?" + shareText);
+			var escapedText = WWW.EscapeURL(sharedText + " " + linkUrl, Encoding.UTF8).Replace("+", "%20");
+			Application.OpenURL("http://line.naver.jp/R/msg/text/?" + escapedText);
 		}
 		else
 		{
